@@ -1,0 +1,70 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using XNALibrary;
+
+namespace JungleJam
+{
+    /// <summary>
+    /// Drops a cage onto the monkey-beat screen, then swaps to the closing screen after three
+    /// seconds.
+    /// </summary>
+    public class CageDropBehavior : Behavior
+    {
+        private MonkeyBeatScreen m_screen;
+
+        private BlockState m_currState = BlockState.CageDrop;
+        private TimeSpan timeTilSwap = TimeSpan.FromSeconds(3);
+
+        private Sprite cage = Sprite.Copy(MiscTextures.m_cage);
+
+        public CageDropBehavior(MonkeyBeatScreen screen)
+        {
+            m_screen = screen;
+            cage.Position = new Vector2(700, -250);
+        }
+
+        public override void Enter()
+        {
+            base.Enter();
+        }
+
+        public override void Execute(GameTime gameTime)
+        {
+            base.Execute(gameTime);
+
+            if (m_currState == BlockState.CageDrop)
+            {
+                // Moves 30 units per update, so the cage lands after about 24 updates.
+                cage.Position += new Vector2(0, 30);
+                if (cage.Position.Y > 470)
+                {
+                    // Snaps to 470 because the 30-unit steps overshoot it.
+                    cage.Position = new Vector2(700, 470);
+                    m_currState = BlockState.Delay;
+                }
+            }
+
+            if (m_currState == BlockState.Delay)
+            {
+                timeTilSwap -= gameTime.ElapsedGameTime;
+                if (timeTilSwap <= TimeSpan.Zero)
+                {
+                    // This keeps being called on every update after the delay ends; only leaving
+                    // the screen stops it.
+                    GameManager.screens.SwapScreen(m_screen.myName, "Closing");
+                }
+            }
+        }
+
+        public void Draw(SpriteBatch sprBatch)
+        {
+            cage.Draw(sprBatch, Color.White);
+        }
+        private enum BlockState
+        {
+            CageDrop,
+            Delay
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Xml.Serialization;
+
+namespace XNALibrary
+{
+    /* Sets up and contains all global data to be saved/loaded */
+    public class GameData
+    {
+        public float cursorSpeed = 0;
+        public int currLevel = 1;
+        public int score = 0;
+        public int bombs = 0;
+        /// <summary>
+        /// Starts at 500; its use is not shown here.
+        /// </summary>
+        public int bombRatio = 500;
+        public bool pinkEnabled = false;
+        public bool turqEnabled = false;
+        public bool greenEnabled = false;
+        public bool bombsEnabled = false;
+        public bool gameStarted = false;
+
+        /// <summary>
+        /// XmlSerializer needs a public parameterless constructor to rebuild saved data.
+        /// </summary>
+        public GameData()
+        {
+        }
+    }
+}

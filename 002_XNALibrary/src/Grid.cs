@@ -1,0 +1,112 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace XNALibrary
+{
+    /// <summary>
+    /// Grids are centred on pos, with numRow*spacing along X and numCol*spacing along Z or Y.
+    /// </summary>
+    public static class Grid
+    {
+        /// <summary>
+        /// This draw method is for creating a grid on the XZ plain. This is
+        /// used for testing code and making sure everything is in proper
+        /// place.
+        /// </summary>
+        /// <param name="primBatch">The prim batch to draw</param>
+        /// <param name="view">The view matrix to use</param>
+        /// <param name="projection">The projection matrix to use</param>
+        /// <param name="color">The color the lines should be</param>
+        /// <param name="pos">This is the starting position for the grid</param>
+        /// <param name="spacing">The amount of space between the lines</param>
+        /// <param name="numRow">This number time the space will equal the length of each of the rows</param>
+        /// <param name="numCol">This number times the space will equal the length of each of the columns</param>
+        public static void Draw(PrimitiveBatch primBatch, Matrix view,
+            Matrix projection, Color color, Vector3 pos, float spacing,
+            int numRow, int numCol)
+        {
+            float halfDistance;
+            float x;
+            float y;
+            float z;
+            float distance;
+            // Draws numCol+1 lines running along Z, stepped along X. If numRow differs from
+            // numCol, these lines do not cover the full X width.
+            for (int i = 0; i <= numCol; i++)//these are the first row
+            {
+                halfDistance = ((numRow * spacing) / 2);
+                distance = numRow * spacing;
+                // For example, pos.X 0, spacing 2 and numRow 4 give halfDistance 4, so the first
+                // line sits at x -4 and the i=2 line at x 0.
+                x = pos.X + (i * spacing) - halfDistance;
+                y = ((numCol * spacing) / 2);
+                z = pos.Z - y;
+
+                // Y is fixed at 0, so pos.Y is ignored and the grid always lies in the XZ plane.
+                Vector3 lineStart = new Vector3(x, 0, z);
+                Vector3 lineEnd = new Vector3(x, 0, z + distance);
+                Line.Draw(primBatch, view, projection, lineStart, lineEnd, color);
+            }
+            // Draws numCol+1 lines running along X, each numCol*spacing long, starting at pos.X
+            // minus half the row length.
+            for (int j = 0; j <= numCol; j++)//these will be the columns
+            {
+                halfDistance = ((numRow * spacing) / 2);
+                x = pos.X - halfDistance;
+                y = ((numCol * spacing) / 2);
+                distance = numCol * spacing;
+                z = pos.Z + (j * spacing) - y;
+
+                Vector3 lineStart = new Vector3(x, 0, z);
+                Vector3 lineEnd = new Vector3(x + distance, 0, z);
+                Line.Draw(primBatch, view, projection, lineStart, lineEnd, color);
+            }
+        }
+
+        /// <summary>
+        /// This draw method is for creating a grid on the XY plain. This is
+        /// used for when one is trying to create a 2 dimentional space.
+        /// </summary>
+        /// <param name="primBatch">The prim batch to draw</param>
+        /// <param name="view">The view matrix to use</param>
+        /// <param name="projection">The projection matrix to use</param>
+        /// <param name="color">The color the lines should be</param>
+        /// <param name="pos">This is the starting position for the grid</param>
+        /// <param name="spacing">The amount of space between the lines</param>
+        /// <param name="numRow">This number time the space will equal the length of each of the rows</param>
+        /// <param name="numCol">This number times the space will equal the length of each of the columns</param>
+        public static void Draw2D(PrimitiveBatch primBatch, Matrix view, 
+            Matrix projection, Color color, Vector2 pos, float spacing,
+            int numRow, int numCol)
+        {
+            float x, y;
+            float halfDistance;
+            float distance;
+            // Same layout as Draw, mapped onto the XY plane, with pos.Y playing the role of Z.
+            for (int i = 0; i <= numCol; i++)//these are the first row
+            {
+                halfDistance = ((numRow * spacing) / 2);
+                distance = numRow * spacing;
+                x = pos.X + (i * spacing) - halfDistance;
+                y = ((numCol * spacing) / 2);
+                float y1 = pos.Y - y;
+                Vector2 lineStart = new Vector2(x, y1);
+                Vector2 lineEnd = new Vector2(x, y1 + distance);
+                Line.Draw2D(primBatch, view, projection, lineStart, lineEnd, color);
+            }
+            for (int j = 0; j <= numCol; j++)//these will be the columns
+            {
+                halfDistance = ((numRow * spacing) / 2);
+                x = pos.X - halfDistance;
+                y = ((numCol * spacing) / 2);
+                distance = numCol * spacing;
+                // For example, pos.Y 10, spacing 1 and numCol 4 place these lines at y 8 through
+                // 12.
+                float y1 = pos.Y + (j * spacing) - y;
+                Vector2 lineStart = new Vector2(x, y1);
+                Vector2 lineEnd = new Vector2(x + distance, y1);
+                Line.Draw2D(primBatch, view, projection, lineStart, lineEnd, color);
+            }
+        }
+    }
+}
