@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 
 namespace JungleJam
 {
-    public delegate void BananaGone();
 
     /// <summary>
     /// Actor that shows a collectible sprite at a fixed start point and hands movement to

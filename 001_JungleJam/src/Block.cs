@@ -13,7 +13,6 @@ using XNALibrary;
 
 namespace JungleJam
 {
-    public delegate void BlockDiesDelegate(Block block, bool hexGraph); 
 
     /// <summary>
     /// Animated block on a flat row-major grid shared by every block; index is y * gridWidth + x,

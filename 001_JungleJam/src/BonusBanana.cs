@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using XNALibrary;
-using XNALibrary.Text;
+using static XNALibrary.Text;
 
 namespace JungleJam
 {
@@ -70,7 +70,7 @@ namespace JungleJam
             if (m_drawTexture)
                 m_texture.Draw(sprBatch, m_position, color);
             if(m_drawString)
-                GameManager.gameText["Medium"].Draw(value, new Vector2(750, 520), new Vector2(0.75f), color, 0.0f, Justification.CenterJustified);
+                GameManager.gameText["Medium"].Draw(value, new Vector2(750, 520), new Vector2(0.75f), color, 0.0f, Justification.Center);
         }
 
         public void SetScale(Vector2 scale)

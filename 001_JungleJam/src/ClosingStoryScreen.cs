@@ -148,9 +148,9 @@ namespace JungleJam
 
         void HandleTransitions()
         {
-            if (currentScreenState == ScreenState.TransitioningOff)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
-                // Leaving toward the monkey-beat screen, this camera follows that screen's
+                // Coming from the monkey-beat screen, this camera follows that screen's
                 // transition position.
                 if (fromScreen is MonkeyBeatScreen)
                 {
@@ -159,7 +159,7 @@ namespace JungleJam
                 }
             }
 
-            if (currentScreenState == ScreenState.TransitioningOn)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
                 cam.Position = new Vector2(640 + 1280 * (1 - TransitionPosition), 360);
             }

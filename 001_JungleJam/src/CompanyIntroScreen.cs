@@ -70,7 +70,7 @@ namespace JungleJam
             if (player != null)
             {
                 //When the current screen is playing, the play is active, and the video hasn't been played, play the video
-                if ((currentScreenState == ScreenState.Playing) && (player.State == MediaState.Stopped) && !(hasLooped))
+                if ((currentScreenState == ScreenState.Active) && (player.State == MediaState.Stopped) && !(hasLooped))
                 {
                     player.Play(companyVideo);
                 }
@@ -84,7 +84,7 @@ namespace JungleJam
                 }
 
                 //When the video has stopped, transition off the screen
-                if ((currentScreenState == ScreenState.Playing) && (player.State == MediaState.Stopped))
+                if ((currentScreenState == ScreenState.Active) && (player.State == MediaState.Stopped))
                 {
                     GameManager.screens.SwapScreen("CompanyIntro", "Title", "CompanyIntro");
                 }

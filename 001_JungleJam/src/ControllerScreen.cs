@@ -107,7 +107,7 @@ namespace JungleJam
         {
 
 
-            if (currentScreenState == ScreenState.SwapOn)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
 
                 if (fromScreen is InfoScreen)
@@ -119,7 +119,7 @@ namespace JungleJam
                 }
 
             }
-            if (currentScreenState == ScreenState.SwapOff)
+            if (currentScreenState == ScreenState.TransitionOff)
             {
 
                 // Camera X runs from 1920 back to 640 as TransitionPosition rises.

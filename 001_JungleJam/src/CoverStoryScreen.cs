@@ -11,7 +11,7 @@ using Microsoft.Xna.Framework.Media;
 
 #region OutBack
 using XNALibrary;
-using XNALibrary.Text;
+using static XNALibrary.Text;
 #endregion
 
 namespace JungleJam
@@ -209,11 +209,11 @@ namespace JungleJam
                     {
                         // Entries sit 350 pixels apart on one row, giving x = 570 for Continue and
                         // 920 for Purchase. The selected entry is drawn green.
-                        GameManager.gameText["Medium"].Draw(menuEntries[i].EntryText, new Vector2(570 + (i * 350), 560), new Vector2(0.777f), Color.Green, 0.0f, Justification.CenterJustified);
+                        GameManager.gameText["Medium"].Draw(menuEntries[i].EntryText, new Vector2(570 + (i * 350), 560), new Vector2(0.777f), Color.Green, 0.0f, Justification.Center);
                     }
                     else
                     {
-                        GameManager.gameText["Medium"].Draw(menuEntries[i].EntryText, new Vector2(570 + (i * 350), 560), new Vector2(0.777f), Color.Black, 0.0f, Justification.CenterJustified);
+                        GameManager.gameText["Medium"].Draw(menuEntries[i].EntryText, new Vector2(570 + (i * 350), 560), new Vector2(0.777f), Color.Black, 0.0f, Justification.Center);
                     }
                 }
 

@@ -11,7 +11,7 @@ using Microsoft.Xna.Framework.Media;
 
 #region OutBack
 using XNALibrary;
-using XNALibrary.Text;
+using static XNALibrary.Text;
 #endregion
 
 namespace JungleJam
@@ -199,11 +199,11 @@ namespace JungleJam
                     {
                         // Small text with entries 150 pixels apart, giving x = 797 and 947 at y =
                         // 595. The selected entry is drawn green.
-                        GameManager.gameText["Small"].Draw(menuEntries[i].EntryText, new Vector2(797 + (i * 150), 595), new Vector2(0.777f), Color.Green, 0.0f, Justification.CenterJustified);
+                        GameManager.gameText["Small"].Draw(menuEntries[i].EntryText, new Vector2(797 + (i * 150), 595), new Vector2(0.777f), Color.Green, 0.0f, Justification.Center);
                     }
                     else
                     {
-                        GameManager.gameText["Small"].Draw(menuEntries[i].EntryText, new Vector2(797 + (i * 150), 595), new Vector2(0.777f), Color.Black, 0.0f, Justification.CenterJustified);
+                        GameManager.gameText["Small"].Draw(menuEntries[i].EntryText, new Vector2(797 + (i * 150), 595), new Vector2(0.777f), Color.Black, 0.0f, Justification.Center);
                     }
                 }
             }

@@ -77,7 +77,7 @@ namespace JungleJam
             // transitions.
             HandleMenuInput(GameManager.mainPlayer.Index);
 
-            if (currentScreenState != ScreenState.Visible)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             if (Guide.IsTrialMode)
@@ -250,7 +250,7 @@ namespace JungleJam
                 cam.Position = new Vector2(640 + 1280 * (1 - TransitionPosition), 360);
             }
 
-            if (currentScreenState == ScreenState.Visible)
+            if (currentScreenState == ScreenState.Active)
                 cam.Position = new Vector2(640, 360);
         }
 

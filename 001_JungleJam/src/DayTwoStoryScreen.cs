@@ -220,9 +220,9 @@ namespace JungleJam
 
         void HandleTransitions()
         {
-            if (currentScreenState == ScreenState.TransitioningOff)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
-                // Leaving toward the won-level screen, this camera follows that screen's
+                // Coming from the won-level screen, this camera follows that screen's
                 // transition position.
                 if (fromScreen is WonLevelScreen)
                 {
@@ -231,7 +231,7 @@ namespace JungleJam
                 }
             }
 
-            if (currentScreenState == ScreenState.TransitioningOn)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
                 // Slides in from the right: X goes from 1920 at position 0 to 640 at position 1.
                 cam.Position = new Vector2(640 + 1280 * (1 - TransitionPosition), 360);

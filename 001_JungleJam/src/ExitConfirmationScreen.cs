@@ -8,6 +8,8 @@ using XNALibrary;
 
 namespace JungleJam
 {
+    public enum ExitScreenMenuEntries { No, Yes }
+
     /// <summary>
     /// Overlay prompt asking to quit; "No" returns to the screen it is drawn over, "Yes" exits the
     /// game.

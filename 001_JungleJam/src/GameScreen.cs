@@ -1544,7 +1544,7 @@ namespace JungleJam
                     m_cam.Position = new Vector2(640 - 1280 * (1 - TransitionPosition), 360);
             }
 
-            if (currentScreenState == ScreenState.Covered)
+            if (currentScreenState == ScreenState.Overlayed)
             {
                 if ((overlayedBy is WonLevelScreen && overlayedBy.CurrentScreenState == ScreenState.TransitionOff) ||
                     (overlayedBy is LoseLevelScreen && overlayedBy.CurrentScreenState == ScreenState.TransitionOff) ||

@@ -9,6 +9,8 @@ using XNALibrary;
 
 namespace JungleJam
 {
+    public enum InfoScreenMenuEntries { Instructions, Controller, Credits }
+
     /// <summary>
     /// Info menu where picking a sign sends the toucan to fetch it; the swap to the chosen screen
     /// happens only when the toucan reports the grab, not on the button press.
@@ -38,7 +40,7 @@ namespace JungleJam
 
         public InfoScreen(ScreenManager screenMan) : base(screenMan)
         {
-            currentScreenState = ScreenState.Off;
+            currentScreenState = ScreenState.Hidden;
 
             transitionOffTime = TimeSpan.FromSeconds(.8);
             transitionOnTime = TimeSpan.FromSeconds(.8);

@@ -86,7 +86,7 @@ namespace JungleJam
 
         public override void HandleMenuInput(PlayerIndex player)
         {
-            if (GameManager.input.KeyPressed(Keys.Up) || GameManager.input.ButtonPressed(player, Buttons.DPadUp) || GameManager.input.ThumbStickTimedUp(player))
+            if (GameManager.input.KeyPressed(Keys.Up) || GameManager.input.ButtonPressed(player, Buttons.DPadUp) || GameManager.input.ThumbStickTimedUp(player, false))
             {
                 // Up and down move by 2, which changes the row; adding or subtracting 4 wraps
                 // within 0 to 3.
@@ -95,14 +95,14 @@ namespace JungleJam
                     selectedEntry += 4;
             }
 
-            if (GameManager.input.KeyPressed(Keys.Down) || GameManager.input.ButtonPressed(player, Buttons.DPadDown) || GameManager.input.ThumbStickTimedDown(player))
+            if (GameManager.input.KeyPressed(Keys.Down) || GameManager.input.ButtonPressed(player, Buttons.DPadDown) || GameManager.input.ThumbStickTimedDown(player, false))
             {
                 selectedEntry += 2;
                 if (selectedEntry > 3)
                     selectedEntry -= 4;
             }
 
-            if (GameManager.input.KeyPressed(Keys.Left) || GameManager.input.ButtonPressed(player, Buttons.DPadLeft) || GameManager.input.ThumbStickTimedLeft(player))
+            if (GameManager.input.KeyPressed(Keys.Left) || GameManager.input.ButtonPressed(player, Buttons.DPadLeft) || GameManager.input.ThumbStickTimedLeft(player, false))
             {
                 selectedEntry--;
                 // Left and right stay within a row: from 2, left gives 1, which becomes 3. From 0,
@@ -113,7 +113,7 @@ namespace JungleJam
                     selectedEntry = 1;
             }
 
-            if (GameManager.input.KeyPressed(Keys.Right) || GameManager.input.ButtonPressed(player, Buttons.DPadRight) || GameManager.input.ThumbStickTimedRight(player))
+            if (GameManager.input.KeyPressed(Keys.Right) || GameManager.input.ButtonPressed(player, Buttons.DPadRight) || GameManager.input.ThumbStickTimedRight(player, false))
             {
                 selectedEntry++;
                 if (selectedEntry == 2)
@@ -147,7 +147,7 @@ namespace JungleJam
 
             if (currentScreenState == ScreenState.TransitionOff)
             {
-                cam.Position = new Vector2(GameManager.ScreenWidth / 2 - (GameManager.ScreenWidth * (1 - base.TransitionPosition)), GameManager.ScreenHeight / 2);
+                cam.Position = new Vector2(GameManager.screens.screenWidth / 2 - (GameManager.screens.screenWidth * (1 - base.TransitionPosition)), GameManager.screens.screenHeight / 2);
             }
 
             if (currentScreenState == ScreenState.TransitionOn)
@@ -158,14 +158,14 @@ namespace JungleJam
                 {
                     transitionPosition = 1 - fromScreen.TransitionPosition;
 
-                    float xMove = GameManager.ScreenWidth * (1 - transitionPosition);
-                    cam.Position = new Vector2(GameManager.ScreenWidth / 2 - xMove, GameManager.ScreenHeight / 2);
+                    float xMove = GameManager.screens.screenWidth * (1 - transitionPosition);
+                    cam.Position = new Vector2(GameManager.screens.screenWidth / 2 - xMove, GameManager.screens.screenHeight / 2);
                 }
             }
 
             if(currentScreenState == ScreenState.Active)
             {
-                cam.Position = new Vector2(GameManager.ScreenWidth / 2, GameManager.ScreenHeight / 2);
+                cam.Position = new Vector2(GameManager.screens.screenWidth / 2, GameManager.screens.screenHeight / 2);
             }
 
             spriteBatch.Begin(SpriteSortMode.Texture, BlendState.AlphaBlend, null, null, null, null, cam.View);

@@ -136,13 +136,13 @@ namespace JungleJam
 
 
 
-            if (currentScreenState == ScreenState.SwapOn)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
                 // As transitionPosition goes from 0 to 1 the camera Y runs from -217 to 360, so
                 // the pop-up slides vertically into its resting spot.
                 cam.Position = new Vector2(640, 577 * transitionPosition - 217);
             }
-            if (currentScreenState == ScreenState.SwapOff)
+            if (currentScreenState == ScreenState.TransitionOff)
             {
                 if (toScreen is MainMenuScreen)
                 {

@@ -11,7 +11,7 @@ using Microsoft.Xna.Framework.Media;
 
 #region OutBack
 using XNALibrary;
-using XNALibrary.Text;
+using static XNALibrary.Text;
 #endregion
 
 namespace JungleJam

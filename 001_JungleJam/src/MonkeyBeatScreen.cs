@@ -28,7 +28,7 @@ namespace JungleJam
         public MonkeyBeatScreen(ScreenManager screenMan)
             : base(screenMan)
         {
-            currentScreenState = ScreenState.Inactive; 
+            currentScreenState = ScreenState.Hidden; 
             this.transitionOffTime = TimeSpan.FromSeconds(0.8);
             this.transitionOnTime = TimeSpan.FromSeconds(0.8);
             monkey.Play(0);

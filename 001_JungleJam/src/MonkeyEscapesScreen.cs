@@ -107,7 +107,7 @@ namespace JungleJam
         private void HandleTransitions()
         {
             // Pop Up
-            if (currentScreenState == ScreenState.PoppingIn)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
                 if (fromScreen is ClosingStoryScreen)
                 {
@@ -118,7 +118,7 @@ namespace JungleJam
                 }
             }
 
-            if (currentScreenState == ScreenState.PoppingOut)
+            if (currentScreenState == ScreenState.TransitionOff)
             {
                 // Slides out toward x 1920 as TransitionPosition goes from 1 to 0.
                 cam.Position = new Vector2(640 + 1280 * (1f - TransitionPosition), 360);

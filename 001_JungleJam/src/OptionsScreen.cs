@@ -89,7 +89,7 @@ namespace JungleJam
         {
             // Input is ignored while transitioning or overlaid, so values cannot change during the
             // slide.
-            if (currentScreenState != ScreenState.Visible)
+            if (currentScreenState != ScreenState.Active)
                 return;
 
             if (GameManager.input.ButtonPressed(GameManager.mainPlayer.Index, Buttons.B) || GameManager.input.KeyPressed(Keys.B))
@@ -191,7 +191,7 @@ namespace JungleJam
             if (currentScreenState == ScreenState.TransitionOff)
                 cam.Position = new Vector2(1920 - 1280 * TransitionPosition, 360);
 
-            if (currentScreenState == ScreenState.OverlayOn)
+            if (currentScreenState == ScreenState.Overlayed)
             {
                 // While the reset screen slides in over this one, its transition progress drives
                 // this camera so both screens move together.
@@ -206,7 +206,7 @@ namespace JungleJam
                 }
             }
 
-            if (currentScreenState == ScreenState.Visible)
+            if (currentScreenState == ScreenState.Active)
                 cam.Position = new Vector2(640, 360);
 
             // Screen content is drawn with the camera view; the toucan is drawn in a second batch

@@ -134,12 +134,12 @@ namespace JungleJam
         {
             base.Draw(spriteBatch, primBatch);
 
-            if (currentScreenState == ScreenState.TransitioningOff)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
                 // The camera Y runs from -217 at transition position 0 to 360 at position 1.
                 cam.Position = new Vector2(640, 577 * transitionPosition - 217);
             }
-            if (currentScreenState == ScreenState.TransitioningOn)
+            if (currentScreenState == ScreenState.TransitionOff)
             {
                 // Going to or from the main menu, the camera slides horizontally by a full 1280
                 // width instead.

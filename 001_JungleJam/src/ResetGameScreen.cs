@@ -143,14 +143,14 @@ namespace JungleJam
 
            
             // Transition from somewhere to this
-            if (currentScreenState == ScreenState.PoppingIn)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
                 // Slides vertically: transitionPosition 0 puts y at -217 and 1 at 360.
                 cam.Position = new Vector2(640, 577 * transitionPosition - 217);
             }
 
             // Swapping this screen to outside
-            if (currentScreenState == ScreenState.PoppingOut)
+            if (currentScreenState == ScreenState.TransitionOff)
             {
                 // Leaving for the main menu slides sideways instead; other exits reverse the
                 // vertical slide.

@@ -86,8 +86,8 @@ namespace JungleJam
             if (currentScreenState != ScreenState.Active)
                 return;
 
-            // Checks controllers 0 to 2 only. The keyboard keys are tested on each pass, so a key
-            // press also sets controller 0 as the main player.
+            // Checks controllers 0 to 2 only. The keyboard keys are tested on each pass, so the
+            // loop stops at the first match and a key press sets controller one as the main player.
             for (int player = 0; player < 3; player++)
             {
                 if (GameManager.input.KeyPressed(Keys.A) ||
@@ -101,6 +101,7 @@ namespace JungleJam
                     // read.
                     GameManager.mainPlayer.Index = (PlayerIndex)player;
                     Game.trial = Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode;
+                    break;
                 }
             }
         }
@@ -273,16 +274,16 @@ namespace JungleJam
             {
                 // While sliding on, the camera moves from 1.5 screen widths to the center as
                 // TransitionPosition goes from 0 to 1.
-                cam.Position = new Vector2(GameManager.GameScreenWidth + GameManager.GameScreenWidth/2 - GameManager.GameScreenWidth * TransitionPosition, GameManager.GameScreenHeight/2);
+                cam.Position = new Vector2(GameManager.screens.screenWidth + GameManager.screens.screenWidth/2 - GameManager.screens.screenWidth * TransitionPosition, GameManager.screens.screenHeight/2);
             }
 
             if (currentScreenState == ScreenState.TransitionOff)
             {
-                cam.Position = new Vector2(GameManager.GameScreenWidth/2 + (GameManager.GameScreenWidth * (1 - TransitionPosition)), GameManager.GameScreenHeight/2);
+                cam.Position = new Vector2(GameManager.screens.screenWidth/2 + (GameManager.screens.screenWidth * (1 - TransitionPosition)), GameManager.screens.screenHeight/2);
             }
 
             if (currentScreenState == ScreenState.Active)
-                cam.Position = new Vector2(GameManager.GameScreenWidth / 2, GameManager.GameScreenHeight / 2);
+                cam.Position = new Vector2(GameManager.screens.screenWidth / 2, GameManager.screens.screenHeight / 2);
         }
 
         public override void Reset()

@@ -5,8 +5,6 @@ using XNALibrary;
 
 namespace JungleJam
 {
-    public delegate void GrabbedSignDelegate(int sign);
-    public delegate void PassedMidDelegate();
 
     /// <summary>
     /// Flying bird that carries the player between screens. Its behaviors, set through

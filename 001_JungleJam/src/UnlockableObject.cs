@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 
 namespace JungleJam
 {
-    public delegate void ObjectGone();
 
     /// <summary>
     /// Works like AllClearBanana, but starts at y=250 turned -90 degrees, and passes a target scale

@@ -216,13 +216,11 @@ namespace XNALibrary
                 {
                     MoveCamera(-cameraRotation.Forward);
                 }
-                // DPadRight moves along -Right and DPadLeft along +Right, the reverse of what the
-                // button names suggest.
-                if (keyboard.IsKeyDown(Keys.A) || GameManager.input.ButtonPressed(GameManager.mainPlayer.Index, Buttons.DPadRight)) 
+                if (keyboard.IsKeyDown(Keys.A) || GameManager.input.ButtonPressed(GameManager.mainPlayer.Index, Buttons.DPadLeft)) 
                 {
                     MoveCamera(-cameraRotation.Right);
                 }
-                if (keyboard.IsKeyDown(Keys.D) || GameManager.input.ButtonPressed(GameManager.mainPlayer.Index, Buttons.DPadLeft)) 
+                if (keyboard.IsKeyDown(Keys.D) || GameManager.input.ButtonPressed(GameManager.mainPlayer.Index, Buttons.DPadRight)) 
                 {
                     MoveCamera(cameraRotation.Right);
                 }
