@@ -50,9 +50,10 @@ namespace JungleJam
                 timeTilSwap -= gameTime.ElapsedGameTime;
                 if (timeTilSwap <= TimeSpan.Zero)
                 {
-                    // This keeps being called on every update after the delay ends; only leaving
-                    // the screen stops it.
+                    // Swaps once: the screen still updates while it slides off, so the timer is
+                    // pushed out of reach (swapping again each update kept it from ever leaving).
                     GameManager.screens.SwapScreen(m_screen.myName, "Closing");
+                    timeTilSwap = TimeSpan.MaxValue;
                 }
             }
         }

@@ -232,9 +232,9 @@ namespace JungleJam
 
         private void HandleTransitions()
         {
-            if (currentScreenState == ScreenState.TransitionOff)
+            if (currentScreenState == ScreenState.TransitionOn)
             {
-                // When leaving toward a WonLevelScreen, this camera follows that screen's progress
+                // When coming from a WonLevelScreen, this camera follows that screen's progress
                 // so both pan together.
                 if (fromScreen is WonLevelScreen)
                 {

@@ -233,26 +233,26 @@ namespace JungleJam
         {
             if (currentScreenState == ScreenState.TransitionOff)
             {
-                if (fromScreen is MainMenuScreen)
+                if (toScreen is MainMenuScreen)
                 {
                     // Leaving for the main menu or controller screen, progress is taken from the
-                    // other screen so both slides stay in step; at fromScreen.TransitionPosition
+                    // other screen so both slides stay in step; at toScreen.TransitionPosition
                     // 0.25, pos = 1280 * 0.25 = 320 and x = 320.
-                    transitionPosition = 1f - fromScreen.TransitionPosition;
+                    transitionPosition = 1f - toScreen.TransitionPosition;
                     float pos = 1280 * (1f - transitionPosition);
                     cam.Position = new Vector2(640 - pos, 360);
                 }
-                if (fromScreen is ControllerScreen)
+                if (toScreen is ControllerScreen)
                 {
-                    transitionPosition = 1f - fromScreen.TransitionPosition;
+                    transitionPosition = 1f - toScreen.TransitionPosition;
                     float pos = 1280 * (1f - transitionPosition);
                     cam.Position = new Vector2(640 - pos, 360);
                 }
-                if (fromScreen is InstructionsScreen)
+                if (toScreen is InstructionsScreen)
                 {
                     cam.Position = new Vector2(1920 - 1280 * TransitionPosition, 360);
                 }
-                if (fromScreen is GameScreen)
+                if (toScreen is GameScreen)
                 {
                     cam.Position = new Vector2(1920 - 1280 * TransitionPosition, 360);
                 }

@@ -30,7 +30,7 @@ namespace JungleJam
         public InstructionsScreen(ScreenManager screenMan)
             : base(screenMan)
         {
-            currentScreenState = ScreenState.TransitionOn;
+            currentScreenState = ScreenState.Hidden;
 
             transitionOffTime = TimeSpan.FromSeconds(.8);
             transitionOnTime = TimeSpan.FromSeconds(.8);

@@ -26,6 +26,7 @@ namespace JungleJam.Tests
         static Exception failure;
 
         public static Game Game { get { return started.Value ? game : null; } }
+        public static long FrameCount { get { return Interlocked.Read(ref frames); } }
         public static GraphicsDevice Device { get { return Game.GraphicsDevice; } }
 
         static readonly Lazy<bool> started = new Lazy<bool>(Start);

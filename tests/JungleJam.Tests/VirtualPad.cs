@@ -15,8 +15,11 @@ namespace JungleJam.Tests
         delegate IntPtr Open(int index);
         delegate int SetButton(IntPtr joystick, int button, byte value);
         delegate int SetAxis(IntPtr joystick, int axis, short value);
+        delegate int DetachVirtual(int index);
+        delegate void Close(IntPtr joystick);
 
         static IntPtr joystick;
+        static int device;
         static SetButton setButton;
         static SetAxis setAxis;
 
@@ -40,7 +43,27 @@ namespace JungleJam.Tests
             setAxis = Marshal.GetDelegateForFunctionPointer<SetAxis>(NativeLibrary.GetExport(sdl, "SDL_JoystickSetVirtualAxis"));
             AttachVirtual attach = Marshal.GetDelegateForFunctionPointer<AttachVirtual>(NativeLibrary.GetExport(sdl, "SDL_JoystickAttachVirtual"));
             Open open = Marshal.GetDelegateForFunctionPointer<Open>(NativeLibrary.GetExport(sdl, "SDL_JoystickOpen"));
-            GameHost.Run(() => joystick = open(attach(1, 6, 15, 0)));
+            GameHost.Run(() => joystick = open(device = attach(1, 6, 15, 0)));
+            GameHost.Frames(3);
+        }
+
+        /// <summary>
+        /// Unplugs the pad, as a player pulling the cable; the next Connect plugs it in again.
+        /// </summary>
+        public static void Disconnect()
+        {
+            if (joystick == IntPtr.Zero)
+                return;
+            IntPtr sdl = NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory,
+                "runtimes", "linux-x64", "native", "libSDL2-2.0.so.0"));
+            Close close = Marshal.GetDelegateForFunctionPointer<Close>(NativeLibrary.GetExport(sdl, "SDL_JoystickClose"));
+            DetachVirtual detach = Marshal.GetDelegateForFunctionPointer<DetachVirtual>(NativeLibrary.GetExport(sdl, "SDL_JoystickDetachVirtual"));
+            GameHost.Run(() =>
+            {
+                close(joystick);
+                detach(device);
+                joystick = IntPtr.Zero;
+            });
             GameHost.Frames(3);
         }
 
