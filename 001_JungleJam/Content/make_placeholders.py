@@ -1,7 +1,13 @@
 #!/usr/bin/env python3
 # Makes the placeholder content that mgcb cannot build here, beside this script:
 #   blank.png          a plain white 45x45 image (one block cell); Content.mgcb builds every
-#                      texture name of the game from it.
+#                      texture name of the game from it, but for the five kinds below.
+#   block <colour>.png a plain 45x45 square of the colour its name gives, for the blocks that play
+#                      tells apart: Blocks/<colour> 1, 2 and 3 and New Objects/large <colour>;
+#                      stone is grey.
+#   bomb animation.png the bomb's sheet, plain dark: four 120x120 frames, which the game draws at
+#                      about a block cell's size.
+#   highlight.png      the cursor: a 45x45 square outline, clear inside, so the block under it shows.
 #   BlackOut.xnb       the black-out effect: MonoGame's effect compiler needs Wine, so this writes
 #                      the compiled MGFX form by hand, with a GLSL pixel shader that keeps the
 #                      picture within RADIUS pixels of cursorSpot and draws black elsewhere.
@@ -29,11 +35,29 @@ def write(name, data):
         f.write(data)
 
 
-def png(width, height, rgb):
+# Content.mgcb's ColorKey colour: pixels of it are drawn clear.
+CLEAR = (255, 0, 255)
+BLOCK_COLOURS = {
+    'blue': (30, 80, 230),
+    'green': (30, 160, 50),
+    'orange': (250, 140, 0),
+    'pink': (240, 110, 180),
+    'red': (210, 20, 20),
+    'turquoise': (40, 220, 210),
+    'yellow': (250, 230, 30),
+    'stone': (128, 128, 128),
+}
+BOMB_COLOUR = (70, 30, 90)
+CURSOR_COLOUR = (0, 0, 0)
+
+
+def png(width, height, pixel):
+    """An RGB image whose pixel(x, y) gives the colour at each point."""
     def chunk(kind, data):
         return (struct.pack('>I', len(data)) + kind + data
                 + struct.pack('>I', zlib.crc32(kind + data) & 0xffffffff))
-    rows = b''.join(b'\x00' + bytes(rgb) * width for _ in range(height))
+    rows = b''.join(b'\x00' + b''.join(bytes(pixel(x, y)) for x in range(width))
+                    for y in range(height))
     return (b'\x89PNG\r\n\x1a\n'
             + chunk(b'IHDR', struct.pack('>IIBBBBB', width, height, 8, 2, 0, 0, 0))
             + chunk(b'IDAT', zlib.compress(rows, 9))
@@ -122,6 +146,10 @@ def company_intro():
     return xnb('Microsoft.Xna.Framework.Media.VideoReader, JungleJam', i32(VIDEO_MILLISECONDS))
 
 
-write('blank.png', png(45, 45, (255, 255, 255)))
+write('blank.png', png(45, 45, lambda x, y: (255, 255, 255)))
+for name, rgb in BLOCK_COLOURS.items():
+    write('block %s.png' % name, png(45, 45, lambda x, y, rgb=rgb: rgb))
+write('bomb animation.png', png(480, 120, lambda x, y: BOMB_COLOUR))
+write('highlight.png', png(45, 45, lambda x, y: CLEAR if 4 <= x < 41 and 4 <= y < 41 else CURSOR_COLOUR))
 write('BlackOut.xnb', blackout())
 write('Company Intro.xnb', company_intro())
