@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 # Makes the placeholder content that mgcb cannot build here, beside this script:
 #   blank.png          a plain white 45x45 image (one block cell); Content.mgcb builds every
-#                      texture name of the game from it, but for the five kinds below.
+#                      texture name of the game from it, but for those of the images below.
 #   block <colour>.png a plain 45x45 square of the colour its name gives, for the blocks that play
 #                      tells apart: Blocks/<colour> 1, 2 and 3 and New Objects/large <colour>;
 #                      stone is grey.
