@@ -252,7 +252,7 @@ namespace JungleJam
         /// </summary>
         private void DropUp(GameTime gameTime)
         {
-            if (m_y > 0)
+            if (m_y > 0 && m_x < 15 && m_x > -1)
             {
                 int tempOne = m_y * m_gridWidth + m_x;
                 int tempTwo = (m_y * m_gridWidth + m_x) - 15;
@@ -295,8 +295,9 @@ namespace JungleJam
         }
 
         /// <summary>
-        /// Left scroll stops once the drawing reaches the cell; a block whose column went below 0
-        /// is moved to the last column of the same row.
+        /// A scroll stops once the drawing reaches the cell; a block whose column went past an
+        /// edge, and whose slot Scroll already moved to the other end of its row, is then drawn
+        /// there.
         /// </summary>
         private void ManageScrolling(GameTime gameTime)
         {
@@ -310,35 +311,26 @@ namespace JungleJam
                     GameManager.audio.PlaySound("Rock");
                     if (m_x < 0)
                     {
-                        // With m_x at -1 this index is the last cell of the previous row, so
-                        // clearing it empties that slot rather than one in this row.
-                        int tempOne = m_y * m_gridWidth + m_x;
                         int tempTwo = (m_y * m_gridWidth + (m_gridWidth - 1));
                         m_grid[tempTwo] = this;
-                        m_grid[tempOne] = null;
                         m_x = m_gridWidth - 1;
                         m_absPos.X = m_x * 45 + M_XOFFSET;
                         m_waitToDrop = true;
                     }
                 }
             }
-            // Right scroll never returns to Static here, so a block keeps being snapped to its
-            // cell and plays the sound every frame until Scroll(Static) is called.
             if (m_scrollState == ScrollState.Right)
             {
                 m_absPos.X += 10;
                 if (m_absPos.X >= m_x * 45 + M_XOFFSET)
                 {
                     m_absPos.X = m_x * 45 + M_XOFFSET;
+                    m_scrollState = ScrollState.Static;
                     GameManager.audio.PlaySound("Rock");
                     // A column past the right edge wraps to column 0 of the same row.
                     if (m_x > m_gridWidth - 1)
                     {
-                        // With m_x equal to gridWidth this index is the first cell of the next
-                        // row.
-                        int tempOne = (m_y * m_gridWidth + m_x);
                         int tempTwo = (m_y * m_gridWidth);
-                        m_grid[tempOne] = null;
                         m_grid[tempTwo] = this;
                         m_x = 0;
                         m_absPos.X = m_x * 45 + M_XOFFSET;
@@ -600,8 +592,10 @@ namespace JungleJam
         }
 
         /// <summary>
-        /// Left scroll moves the grid slot now; right scroll only changes the column, and its grid
-        /// slots are rewritten when the slide ends in ManageScrolling.
+        /// Moves the grid slot now, and a block leaving one end of its row takes the slot at the
+        /// other end; its column stays past the edge until the slide ends in ManageScrolling. A
+        /// slot is only emptied while it still holds this block, so the blocks of a row can be
+        /// scrolled in any order.
         /// </summary>
         public void Scroll(ScrollState direction)
         {
@@ -610,8 +604,9 @@ namespace JungleJam
                 int tempOne = m_y * m_gridWidth + m_x;
                 int tempTwo = (m_y * m_gridWidth + (m_x - 1));
                 --m_x;
+                if (m_x < 0) tempTwo = m_y * m_gridWidth + (m_gridWidth - 1);
                 m_grid[tempTwo] = this;
-                m_grid[tempOne] = null;
+                if (m_grid[tempOne] == this) m_grid[tempOne] = null;
                 m_scrollState = ScrollState.Left;
             }
             if (direction == ScrollState.Right)
@@ -619,6 +614,9 @@ namespace JungleJam
                 int tempOne = m_y * m_gridWidth + m_x;
                 int tempTwo = (m_y * m_gridWidth + (m_x + 1));
                 ++m_x;
+                if (m_x > m_gridWidth - 1) tempTwo = m_y * m_gridWidth;
+                m_grid[tempTwo] = this;
+                if (m_grid[tempOne] == this) m_grid[tempOne] = null;
                 m_scrollState = ScrollState.Right;
             }
             if (direction == ScrollState.Static)

@@ -48,7 +48,6 @@ namespace JungleJam
         private void m_bombsEarned_m_bananaGone()
         {
             m_currState = BonusStates.fadeOut;
-            m_bombsEarned.Start();
             // Bombs move into the saved data and the screen count is cleared, so they are not
             // awarded twice.
             GameManager.data.bombs += m_gameScreen.m_bombsEarned;
@@ -59,8 +58,8 @@ namespace JungleJam
         {
             m_currState = BonusStates.eff;
             m_effBanana.Start();
-            // The cast happens before the multiply, so 87.5% accuracy gives 870 points.
-            GameManager.data.score += (int)m_gameScreen.m_accuracy * 10;
+            // For example, 87.5% accuracy gives 875 points.
+            GameManager.data.score += (int)(m_gameScreen.m_accuracy * 10);
         }
 
         private void m_effBanana_m_bananaGone()

@@ -53,8 +53,8 @@ namespace JungleJam
                 if (Monkify.gravityDirection == true)
                 {
                     // With gravity one way rows 0 to 11 go upward, twelve rows at 0.25 s each,
-                    // about 3 s; with gravity the other way the count goes down and the change
-                    // comes once it drops below 0.
+                    // about 3 s; with gravity the other way the count goes down from 0 to -11,
+                    // exploding rows 11 to 0, and the change comes once it drops below -11.
                     if (m_linesDestroyed <= 11)
                     {
 
@@ -75,11 +75,11 @@ namespace JungleJam
                 }
                 else
                 {
-                    if (m_linesDestroyed >= 0)
+                    if (m_linesDestroyed >= -11)
                     {
                         if (m_explodeTimer <= TimeSpan.Zero)
                         {
-                            m_gameScreen.SetRowExplode(false, GameManager.content, m_linesDestroyed, m_linesDestroyed + 1, 0, 15);
+                            m_gameScreen.SetRowExplode(false, GameManager.content, 11 + m_linesDestroyed, 12 + m_linesDestroyed, 0, 15);
                             m_explodeTimer = TimeSpan.FromSeconds(0.25f);
                             m_linesDestroyed -= 1;
 

@@ -168,7 +168,7 @@ namespace JungleJam
                 cam.Position = new Vector2(GameManager.screens.screenWidth / 2, GameManager.screens.screenHeight / 2);
             }
 
-            spriteBatch.Begin(SpriteSortMode.Texture, BlendState.AlphaBlend, null, null, null, null, cam.View);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, cam.View);
             background.Draw(spriteBatch, GameManager.screens.screenCenter, Color.White);
 
             if (selectedEntry == 0)

@@ -14,7 +14,8 @@ namespace JungleJam
         {
             GoUp,
             Pause,
-            GoDown
+            GoDown,
+            None
         }
         /// <summary>
         /// Extra downward offset added to every Y so the monkey starts fully below the 720 bottom
@@ -88,11 +89,12 @@ namespace JungleJam
                 float distY = MathHelper.Lerp(m_upDistance, 0, (float)(m_currTime.TotalSeconds / m_upTime.TotalSeconds));
                 (myActor as Monkey).m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
 
-                if (distY >= m_upDistance)
+                // Back at the start, below the bottom edge, the popup is over.
+                if (distY <= 0)
                 {
-                    distY = m_upDistance;
+                    distY = 0;
                     (myActor as Monkey).m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
-                    m_currState = PopupState.Pause;
+                    m_currState = PopupState.None;
                 }
             }
 

@@ -204,9 +204,8 @@ namespace JungleJam
                 Monkify.mixTimeLeft -= gameTime.ElapsedGameTime;
                 if (Monkify.mixTimeLeft <= TimeSpan.Zero)
                 {
-                    // On the last expiry the power-up is turned off, but the lines below still
-                    // run, so one more shuffle happens and the repeat count ends one lower than
-                    // the total.
+                    // On the last expiry the power-up is turned off and its repeats restored;
+                    // otherwise the board is shuffled again.
                     if (Monkify.mixRepeatLeft <= 0)
                     {
                         Monkify.mixActivated = false;
@@ -214,9 +213,12 @@ namespace JungleJam
                         Monkify.mixTimeLeft = TimeSpan.Zero;
                         GameManager.audio.PlaySound("Correct Answer Bell");
                     }
-                    Monkify.mixTimeLeft = Monkify.mixInterval;
-                    Monkify.mixRepeatLeft--;
-                    m_gameScreen.MixUp();
+                    else
+                    {
+                        Monkify.mixTimeLeft = Monkify.mixInterval;
+                        Monkify.mixRepeatLeft--;
+                        m_gameScreen.MixUp();
+                    }
                 }
             }
 

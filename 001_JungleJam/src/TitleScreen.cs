@@ -239,7 +239,7 @@ namespace JungleJam
             // Sets the camera before Begin so this frame's view matrix includes the slide.
             HandleTransitions();
 
-            spriteBatch.Begin(SpriteSortMode.Texture, BlendState.AlphaBlend, null, null, null, null, cam.View);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, cam.View);
 
             background.Draw(spriteBatch, GameManager.screens.screenCenter, Color.White);
 

@@ -171,8 +171,11 @@ namespace JungleJam
                         }
 
                         // "Menu" still counts the level as won, so returning to the menu does not
-                        // replay it.
-                        GameManager.data.currLevel += 1;
+                        // replay it; after the last level, 30, play starts again at level 1.
+                        if (GameManager.data.currLevel == 30)
+                            GameManager.data.currLevel = 1;
+                        else
+                            GameManager.data.currLevel += 1;
                         GameManager.screens.ResetScreen("MainMenu");
                         GameManager.screens.SwapScreen(myName, "MainMenu");
 

@@ -35,11 +35,11 @@ namespace XNALibrary
             if (parent == null)
             {
                 // The root translates and then rotates, so its own rotation swings its offset
-                // about the origin. The skeleton scale is applied only here, and children inherit
-                // it through parent.absolute.
+                // about the origin. The skeleton rotation and scale are applied only here, and
+                // children inherit them through parent.absolute and parent.absoluteRotation.
                 local = Matrix.CreateTranslation(new Vector3(position, 0)) * Matrix.CreateRotationZ(rotation);
-                absoluteRotation = rotation;
-                absolute = local * Matrix.CreateScale(new Vector3(skelScale, 1));
+                absoluteRotation = rotation + skelRotation;
+                absolute = local * Matrix.CreateRotationZ(skelRotation) * Matrix.CreateScale(new Vector3(skelScale, 1));
             }
             else
             {

@@ -153,16 +153,16 @@ namespace XNALibrary
         {
             // Speed is reset here as well, so any custom Speed set earlier is lost on reset.
             yaw = 0.0f; pitch = 0.0f; roll = 0.0f; speed = 0.15f;
+            desiredYaw = 0.0f; desiredPitch = 0.0f; desiredRoll = 0.0f;
             cameraRotation = Matrix.Identity;
-            // These copy position and target before they are reassigned below. On the first call
-            // from the constructor both are still zero vectors.
-            desiredPos = position;
-            desiredTarget = target;
             // Chase offset in the chased object's local space: 20 up and 30 back along +Z.
             // targetOffset is not reset and stays as last set.
             offsetDistance = new Vector3(0.0f, 20.0f, 30.0f);
             position = new Vector3(0.0f, 0.0f, 50.0f);
             target = new Vector3(0.0f, 0.0f, 0.0f);
+            // The smooth modes ease toward these, so they take the reset values too.
+            desiredPos = position;
+            desiredTarget = target;
             viewMatrix = Matrix.Identity;
             // Needs GameManager.graphics to exist already, so a camera cannot be built before the
             // GameManager constructor has run.
@@ -228,8 +228,8 @@ namespace XNALibrary
                 Vector2 leftStick = GameManager.input.ThumbStickPosition(GameManager.mainPlayer.Index, false);
                 Vector2 rightStick = GameManager.input.ThumbStickPosition(GameManager.mainPlayer.Index, true);
 
-                // Stick Y is negated before scaling Forward, so in this mode pushing the stick up
-                // moves the camera backwards.
+                // ThumbStickPosition gives Y negative when the stick is pushed up, so it is negated
+                // here and pushing the stick up moves the camera forwards, as W does.
                 MoveCamera(cameraRotation.Forward * -leftStick.Y);
                 MoveCamera(cameraRotation.Right * leftStick.X);
 
@@ -264,12 +264,13 @@ namespace XNALibrary
                     // leave the matrix as it was.
                     cameraRotation.Up.Normalize();
                     cameraRotation.Right.Normalize();
-                    //create rotation matrix by axis and angle
-                    cameraRotation = Matrix.CreateFromAxisAngle(cameraRotation.Right, pitch);
-                    cameraRotation = Matrix.CreateFromAxisAngle(cameraRotation.Up, yaw);
+                    //create rotation matrix by axis and angle: pitch, then yaw about the world up
+                    //as in fps, then roll about the camera's own forward axis
+                    cameraRotation = Matrix.CreateFromAxisAngle(Vector3.Right, pitch);
+                    cameraRotation *= Matrix.CreateFromAxisAngle(Vector3.Up, yaw);
                     // With all angles at zero the axis is -Z and the target ends up one unit in
                     // front, for example position (0,0,50) gives target (0,0,49).
-                    cameraRotation = Matrix.CreateFromAxisAngle(cameraRotation.Forward, roll);
+                    cameraRotation *= Matrix.CreateFromAxisAngle(cameraRotation.Forward, roll);
                     //translate
                     target = position + cameraRotation.Forward;
                     break;

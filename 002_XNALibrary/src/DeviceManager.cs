@@ -254,9 +254,9 @@ namespace XNALibrary
                     reader.Close();
                 }
 
-                // When the file does not exist, stream is still null here. The exception goes to
-                // the catch and the method returns false.
-                stream.Close();
+                // When the file does not exist, stream is still null here and there are no scores
+                // to read.
+                if (stream != null) stream.Close();
                 container.Dispose();
                 operationPending = false;
                 return true;

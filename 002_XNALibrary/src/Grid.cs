@@ -30,12 +30,11 @@ namespace XNALibrary
             float y;
             float z;
             float distance;
-            // Draws numCol+1 lines running along Z, stepped along X. If numRow differs from
-            // numCol, these lines do not cover the full X width.
-            for (int i = 0; i <= numCol; i++)//these are the first row
+            // Draws numRow+1 lines running along Z, each numCol*spacing long, stepped along X.
+            for (int i = 0; i <= numRow; i++)//these are the first row
             {
                 halfDistance = ((numRow * spacing) / 2);
-                distance = numRow * spacing;
+                distance = numCol * spacing;
                 // For example, pos.X 0, spacing 2 and numRow 4 give halfDistance 4, so the first
                 // line sits at x -4 and the i=2 line at x 0.
                 x = pos.X + (i * spacing) - halfDistance;
@@ -47,14 +46,14 @@ namespace XNALibrary
                 Vector3 lineEnd = new Vector3(x, 0, z + distance);
                 Line.Draw(primBatch, view, projection, lineStart, lineEnd, color);
             }
-            // Draws numCol+1 lines running along X, each numCol*spacing long, starting at pos.X
+            // Draws numCol+1 lines running along X, each numRow*spacing long, starting at pos.X
             // minus half the row length.
             for (int j = 0; j <= numCol; j++)//these will be the columns
             {
                 halfDistance = ((numRow * spacing) / 2);
                 x = pos.X - halfDistance;
                 y = ((numCol * spacing) / 2);
-                distance = numCol * spacing;
+                distance = numRow * spacing;
                 z = pos.Z + (j * spacing) - y;
 
                 Vector3 lineStart = new Vector3(x, 0, z);
@@ -83,10 +82,10 @@ namespace XNALibrary
             float halfDistance;
             float distance;
             // Same layout as Draw, mapped onto the XY plane, with pos.Y playing the role of Z.
-            for (int i = 0; i <= numCol; i++)//these are the first row
+            for (int i = 0; i <= numRow; i++)//these are the first row
             {
                 halfDistance = ((numRow * spacing) / 2);
-                distance = numRow * spacing;
+                distance = numCol * spacing;
                 x = pos.X + (i * spacing) - halfDistance;
                 y = ((numCol * spacing) / 2);
                 float y1 = pos.Y - y;
@@ -99,7 +98,7 @@ namespace XNALibrary
                 halfDistance = ((numRow * spacing) / 2);
                 x = pos.X - halfDistance;
                 y = ((numCol * spacing) / 2);
-                distance = numCol * spacing;
+                distance = numRow * spacing;
                 // For example, pos.Y 10, spacing 1 and numCol 4 place these lines at y 8 through
                 // 12.
                 float y1 = pos.Y + (j * spacing) - y;

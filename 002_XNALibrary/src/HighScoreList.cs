@@ -63,12 +63,13 @@ namespace XNALibrary
 
             // Only the first `count` entries are compared. A new score must beat one of them
             // strictly, so a tie lands after the existing entry, and Insert pushes the lower
-            // entries down.
+            // entries down and the lowest off the table.
             for (int i = 0; i < count; i++)
             {
                 if (hs.score > highScores[i].score)
                 {
                     highScores.Insert(i, hs);
+                    highScores.RemoveAt(count);
                     return true;
                 }
             }

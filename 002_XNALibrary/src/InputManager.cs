@@ -329,10 +329,10 @@ namespace XNALibrary
             tolerance = Math.Abs(tolerance);
             tolerance = MathHelper.Clamp(tolerance, 0.0f, 1.0f);
 
-            // This fires only on the frame the flipped Y reaches the threshold from below it.
-            // Staying past it returns false.
-            if (ThumbStickPositionY(playerIndex, isRightStick) >= tolerance &&
-                 PrevThumbStickPositionY(playerIndex, isRightStick) < tolerance)
+            // Y is flipped back, so up is positive. This fires only on the frame it reaches the
+            // threshold from below it. Staying past it returns false.
+            if (-ThumbStickPositionY(playerIndex, isRightStick) >= tolerance &&
+                 -PrevThumbStickPositionY(playerIndex, isRightStick) < tolerance)
             { 
                 return true;
             }
@@ -348,13 +348,13 @@ namespace XNALibrary
         /// <param name="tolerance">The radius threshhold required</param>
         public bool ThumbStickDown(PlayerIndex playerIndex, bool isRightStick, float tolerance)
         {
-            tolerance = Math.Abs(tolerance);
+            tolerance = -Math.Abs(tolerance);
             tolerance = MathHelper.Clamp(tolerance,-1.0f, 0.0f);
 
-            // This fires only on the frame the value reaches the threshold from above it. Staying
-            // past it returns false.
-            if (ThumbStickPositionY(playerIndex, isRightStick) <= tolerance &&
-                 PrevThumbStickPositionY(playerIndex, isRightStick) > tolerance)
+            // Y is flipped back, so down is negative. This fires only on the frame it reaches the
+            // threshold from above it. Staying past it returns false.
+            if (-ThumbStickPositionY(playerIndex, isRightStick) <= tolerance &&
+                 -PrevThumbStickPositionY(playerIndex, isRightStick) > tolerance)
             {
                 return true;
             }
@@ -364,7 +364,7 @@ namespace XNALibrary
 
         public bool ThumbStickLeft(PlayerIndex playerIndex, bool isRightStick, float tolerance)
         {
-            tolerance = Math.Abs(tolerance);
+            tolerance = -Math.Abs(tolerance);
             tolerance = MathHelper.Clamp(tolerance, -1.0f, 0.0f);
 
             // This fires only on the frame X drops to the threshold from above it.
@@ -637,7 +637,7 @@ namespace XNALibrary
             }
             else
             {
-                return -gamePads[(int)playerIndex].ThumbSticks.Left.Y - -prevGamePads[(int)playerIndex].ThumbSticks.Left.Y;
+                return -prevGamePads[(int)playerIndex].ThumbSticks.Left.Y - -gamePads[(int)playerIndex].ThumbSticks.Left.Y;
             }
         }
 

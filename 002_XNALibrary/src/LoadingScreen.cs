@@ -47,13 +47,19 @@ namespace XNALibrary
             backgroundThread.Start();
 
             // Loading runs on the calling thread; only the loading animation runs on the worker.
-            GameManager.screens.LoadScreen(assetName);
-
-            // tell the other thread we are done
-            backgroundThreadFinish.Set();
-            // Joining before raising FinishedLoading guarantees no loading frame is still drawing
-            // when listeners react.
-            backgroundThread.Join();
+            try
+            {
+                GameManager.screens.LoadScreen(assetName);
+            }
+            finally
+            {
+                // tell the other thread we are done, even when loading throws
+                backgroundThreadFinish.Set();
+                // Joining before raising FinishedLoading guarantees no loading frame is still
+                // drawing when listeners react.
+                backgroundThread.Join();
+                backgroundThreadFinish.Close();
+            }
 
             if (FinishedLoading != null)
                 FinishedLoading(this, null);
@@ -67,11 +73,17 @@ namespace XNALibrary
             backgroundThreadFinish = new ManualResetEvent(false);
             backgroundThread.Start();
 
-            GameManager.screens.LoadScreen(assetName, content);
-
-            // tell the other thread we are done
-            backgroundThreadFinish.Set();
-            backgroundThread.Join();
+            try
+            {
+                GameManager.screens.LoadScreen(assetName, content);
+            }
+            finally
+            {
+                // tell the other thread we are done
+                backgroundThreadFinish.Set();
+                backgroundThread.Join();
+                backgroundThreadFinish.Close();
+            }
 
             if (FinishedLoading != null)
                 FinishedLoading(this, null);
@@ -94,7 +106,7 @@ namespace XNALibrary
                 // Update the screen animations and draw independent of all the other windows and 
                 // drawable game object operations in the game
                 Update(gameTime);
-                DrawThreaded(GameManager.spriteBatch, GameManager.primitiveBatch, gameTime);
+                DrawThreaded(threadedBatch, GameManager.primitiveBatch, gameTime);
             }
         }
         private GameTime GetGameTime(ref long lastTime)
@@ -105,9 +117,9 @@ namespace XNALibrary
             // Converts Stopwatch ticks to TimeSpan ticks; with a frequency of 10,000,000, 330,000
             // ticks gives 33 milliseconds.
             TimeSpan elapsed = TimeSpan.FromTicks((ticksDiff * TimeSpan.TicksPerSecond) / System.Diagnostics.Stopwatch.Frequency);
-            // Total time stays at the start value plus only this frame's slice, so it does not
-            // accumulate across frames.
-            return new GameTime(loadStartTime.TotalGameTime + elapsed, elapsed);
+            // Total time adds up every slice since the first load.
+            loadStartTime.TotalGameTime += elapsed;
+            return new GameTime(loadStartTime.TotalGameTime, elapsed);
         }
 
         /// <summary>

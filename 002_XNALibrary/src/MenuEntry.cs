@@ -137,7 +137,8 @@ namespace XNALibrary
                 break;
 
                 case Text.Justification.Right:
-                collisionArea.Position = position - textFont.Measure(entryText)/2;
+                // Right-justified text ends at the position, so it shifts by its whole width.
+                collisionArea.Position = position - new Vector2(textFont.Measure(entryText).X, textFont.Measure(entryText).Y/2);
                 break;
             }
             

@@ -602,9 +602,11 @@ namespace XNALibrary
                 screens[toScreen].DataPassed = temp2;
             }
 
-            // OrderScreens is not called here, so the new instance stays at the end of screensCopy
-            // where AddScreen put it.
             screens[toScreen].SwapEvent();
+
+            // The new instance was added at the end of screensCopy; this puts the overlays and the
+            // on-top screen back after it.
+            OrderScreens();
         }
 
         /// <summary>

@@ -57,8 +57,8 @@ namespace XNALibrary
 
         public void LoadSound(SoundBank bank)
         {
-            // Reloading replaces the held cue, so later Play, Stop and state calls act only on the
-            // newest one.
+            // Reloading releases the held cue before replacing it.
+            if (myCue != null) myCue.Dispose();
             myCue = bank.GetCue(soundName);
         }
 
@@ -66,6 +66,7 @@ namespace XNALibrary
         public void LoadSound(SoundBank bank, string soundName)
         {
             this.soundName = soundName;
+            if (myCue != null) myCue.Dispose();
             myCue = bank.GetCue(soundName);
         }
 

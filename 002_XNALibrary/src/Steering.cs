@@ -78,6 +78,11 @@ namespace XNALibrary
             {
                 return velocity;
             }
+            else if (len == 0)
+            {
+                // Arrived: there is no direction left to normalize.
+                return Vector3.Zero;
+            }
             else
             {
                 // Inside the radius speed falls linearly with distance. For example, distance 10,
@@ -92,9 +97,8 @@ namespace XNALibrary
         public Vector3 SmoothArrive(Vector3 pos, Vector3 target,
             Vector3 currVelocity, float distance, float speed, float turnSpeed)
         {
-            // Unlike SmoothSeek this keeps length speed. With speed above 1, the blend leans
-            // further toward the target for the same turnSpeed.
-            Vector3 desVelocity = Vector3.Normalize(target - pos) * speed;
+            // Only the direction is blended, as in SmoothSeek; speed is applied at the end.
+            Vector3 desVelocity = Vector3.Normalize(target - pos);
             Vector3 currVel = Vector3.Zero;
             if (currVelocity != Vector3.Zero) currVel = Vector3.Normalize(currVelocity);
             float len = (target - pos).Length();
@@ -104,6 +108,10 @@ namespace XNALibrary
                 Vector3.SmoothStep(currVel, desVelocity, turnSpeed)
                 );
                 return velocity * speed;
+            }
+            else if (len == 0)
+            {
+                return Vector3.Zero;
             }
             else
             {

@@ -243,6 +243,9 @@ namespace XNALibrary
         {
             Stop();
             positionInTime = TimeSpan.Zero;
+            // Every event fires again on the replay.
+            foreach (Keyframe e in eventKeys)
+                e.eventFired = false;
         }
 
         /// <summary>

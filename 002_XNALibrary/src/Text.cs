@@ -185,20 +185,19 @@ namespace XNALibrary
             {
                 origin.X = Measure(text).X / 2.0f;
                 origin.Y = Measure(text).Y / 2.0f;
-                // The rotation argument is not used here; this.rotation is passed instead.
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Left)
             {
                 origin.X = 0;
                 origin.Y = Measure(text).Y / 2.0f;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Right)
             {
                 origin.X = Measure(text).X;
                 origin.Y = Measure(text).Y / 2.0f;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
         }
         /// <summary>
@@ -218,19 +217,19 @@ namespace XNALibrary
                 origin.Y = Measure(text).Y / 2.0f;
                 // The scale passed in is used for this call only, and the stored Scale property
                 // stays as it was.
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Left)
             {
                 origin.X = 0;
                 origin.Y = Measure(text).Y / 2.0f;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Right)
             {
                 origin.X = Measure(text).X;
                 origin.Y = Measure(text).Y / 2.0f;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
         }
 

@@ -400,6 +400,9 @@ namespace JungleJam.Tests
             GameHost.Until(() => Is("WonLevel", Screen.ScreenState.Active), 900);
             Assert.Equal(100 + 1000 + 750, GameHost.Run(() => GameManager.data.score));
             Assert.Equal(1, GameHost.Run(() => GameManager.data.bombs));
+            // The bombs banana, the last, has gone for good and does not fly again.
+            object bombsBanana = GameHost.Run(() => Get(Current, "m_bombsEarned"));
+            Assert.Equal("None", GameHost.Run(() => Get(Get(bombsBanana, "currBehavior"), "m_currState").ToString()));
 
             // Next starts level 2.
             VirtualPad.Press(Buttons.A);
@@ -407,6 +410,27 @@ namespace JungleJam.Tests
             Assert.Equal(2, GameHost.Run(() => GameManager.data.currLevel));
             Assert.True(GameHost.Run(() => Current is FillGridGameScreenBehavior));
             Assert.Equal(20, GameHost.Run(() => Game.m_linesLeft));
+
+            // Menu after the last level, in the bought game: play starts again at level 1. (The
+            // main menu underneath loads any saved game once trial mode is off.)
+            GameHost.Run(() =>
+            {
+                Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false;
+                GameManager.screens.SwapScreen(Game.myName, "WonLevel");
+            });
+            try
+            {
+                GameHost.Until(() => Is("WonLevel", Screen.ScreenState.Active));
+                GameHost.Run(() => GameManager.data.currLevel = 30);
+                VirtualPad.Press(Buttons.DPadDown);
+                VirtualPad.Press(Buttons.A);
+                Assert.Equal(1, GameHost.Run(() => GameManager.data.currLevel));
+                GameHost.Until(() => Is("MainMenu", Screen.ScreenState.Active));
+            }
+            finally
+            {
+                GameHost.Run(() => Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true);
+            }
         }
 
         #endregion
@@ -454,6 +478,45 @@ namespace JungleJam.Tests
             VirtualPad.Press(Buttons.DPadDown);
             VirtualPad.Press(Buttons.A);
             GameHost.Until(() => Is("MainMenu", Screen.ScreenState.Active));
+        }
+
+        #endregion
+
+        #region Scrolling
+
+        [Fact]
+        public void ScrolledRowsWrapTheirEdgeBlockWithinTheRow()
+        {
+            StartPlaying(1);
+            Block[] upper = null, lower = null;
+            GameHost.Run(() =>
+            {
+                Lay("BBYYRROOPPBBYYR",
+                    "YOYORRBBBOYOYOP");
+                upper = Game.m_blocks.GetRange(150, 15).ToArray();
+                lower = Game.m_blocks.GetRange(165, 15).ToArray();
+                foreach (Block block in upper)
+                    block.Scroll(Block.ScrollState.Right);
+                foreach (Block block in lower)
+                    block.Scroll(Block.ScrollState.Left);
+            });
+            GameHost.Frames(10);
+            Assert.Equal("RBBYYRROOPPBBYY", GameHost.Run(() => Row(10)));
+            Assert.Equal("OYORRBBBOYOYOPY", GameHost.Run(() => Row(11)));
+            Assert.Equal(0, upper[14].m_x);
+            Assert.Equal(14, lower[0].m_x);
+
+            // With gravity reversed the rows sit at the top; the top row wraps as well.
+            GameHost.Run(() =>
+            {
+                Monkify.gravityDirection = false;
+                Lay(new[] { "BBYYRROOPPBBYYR", "YOYORRBBBOYOYOP" }.Concat(Enumerable.Repeat("...............", 10)).ToArray());
+                foreach (Block block in Game.m_blocks.GetRange(0, 30).ToArray())
+                    block.Scroll(Block.ScrollState.Left);
+            });
+            GameHost.Frames(10);
+            Assert.Equal("BYYRROOPPBBYYRB", GameHost.Run(() => Row(0)));
+            Assert.Equal("OYORRBBBOYOYOPY", GameHost.Run(() => Row(1)));
         }
 
         #endregion
@@ -617,7 +680,8 @@ namespace JungleJam.Tests
             GameHost.Run(() =>
             {
                 Lay("BBBBBBBBBBBBBBB", "YYYYYYYYYYYYYYY");
-                Monkify.mixRepeatLeft = 0;
+                Monkify.mixRepeatLeft = 1;
+                Monkify.mixInterval = TimeSpan.FromSeconds(0.2);
                 Monkify.mixTimeLeft = TimeSpan.Zero;
                 Monkify.mixActivated = true;
             });
@@ -669,6 +733,17 @@ namespace JungleJam.Tests
             VirtualPad.Press(Buttons.DPadLeft);
             VirtualPad.Press(Buttons.DPadUp);
             Assert.Equal(new Point(8, 6), GameHost.Run(() => Cursor()));
+
+            // A wave instead: the monkey rises, waits and sinks back below the screen, where it
+            // stays.
+            GameHost.Run(() =>
+            {
+                MonkeyPopupBehavior popup = new MonkeyPopupBehavior(monkey);
+                GameTime step = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.1));
+                for (int i = 0; i < 80; i++)
+                    popup.Execute(step);
+                Assert.Equal(920f, monkey.m_position.Y);
+            });
         }
 
         #endregion

@@ -51,6 +51,13 @@ namespace JungleJam.Tests
                 Assert.False(entry.MouseOver(new Vector2(400 + size.X * 0.9f, 300)));
                 Assert.False(entry.MouseOver(new Vector2(200, 100)));
 
+                // Right-justified text ends at its position.
+                font.CurrentJustification = Text.Justification.Right;
+                entry = new MenuEntry(0, "New Game Entry", new Vector2(200, 100), 0);
+                entry.CalculateCollisionArea(font);
+                Assert.True(entry.MouseOver(new Vector2(200 - size.X * 0.9f, 100)));
+                Assert.False(entry.MouseOver(new Vector2(200 + size.X * 0.1f, 100)));
+
                 MenuButton button = new MenuButton(1, new Rectangle(10, 20, 100, 40));
                 button.Update(new GameTime(), Matrix.CreateScale(2));
                 Assert.True(button.collisionBox.Contains(200, 100));
@@ -80,6 +87,23 @@ namespace JungleJam.Tests
                 Assert.Equal(Color.Black, pixels[20 * 64 + 20]);
                 Assert.Equal(Color.Black, pixels[8 * 64 + 24]);
             }
+
+            // Four rows by two columns: x from 16.5 to 48.5, y (or z) from 24.5 to 40.5.
+            Color[] wideFlat = GameHost.Run(() => Render(() =>
+                Grid.Draw2D(GameManager.primitiveBatch, Matrix.CreateTranslation(32, 32, 0),
+                    Matrix.CreateOrthographicOffCenter(0, 64, 64, 0, 0, 1), Color.Lime,
+                    new Vector2(0.5f, 0.5f), 8, 4, 2)));
+            Color[] wideGround = GameHost.Run(() => Render(() =>
+                Grid.Draw(GameManager.primitiveBatch,
+                    Matrix.CreateLookAt(new Vector3(0, 10, 0), Vector3.Zero, Vector3.Forward),
+                    Matrix.CreateOrthographic(64, 64, 1, 20), Color.Lime,
+                    new Vector3(0.5f, 0, 0.5f), 8, 4, 2)));
+            foreach (Color[] pixels in new[] { wideFlat, wideGround })
+            {
+                Assert.Equal(Color.Lime, pixels[30 * 64 + 48]);
+                Assert.Equal(Color.Lime, pixels[24 * 64 + 44]);
+                Assert.Equal(Color.Black, pixels[46 * 64 + 24]);
+            }
         }
 
         [Fact]
@@ -97,6 +121,14 @@ namespace JungleJam.Tests
                 child.Draw(GameManager.primitiveBatch, new Vector2(0.5f, 0.5f))));
             Assert.Equal(Color.Red, pixels[20 * 64 + 30]);
             Assert.Equal(Color.Black, pixels[30 * 64 + 30]);
+
+            // A quarter turn of the whole skeleton swings both bones about the origin.
+            child.rotation = 0;
+            root.Transform(MathHelper.PiOver2, Vector2.One);
+            child.Transform(MathHelper.PiOver2, Vector2.One);
+            Assert.Equal(-10f, child.absolute.Translation.X, 4);
+            Assert.Equal(20f, child.absolute.Translation.Y, 4);
+            Assert.Equal(MathHelper.PiOver2, child.absoluteRotation);
         }
 
         class LoadProbe : Screen
@@ -104,6 +136,28 @@ namespace JungleJam.Tests
             public bool loaded;
             public LoadProbe(ScreenManager screenMan) : base(screenMan) { }
             public override void LoadContent() { loaded = true; }
+        }
+
+        class BrokenProbe : Screen
+        {
+            public BrokenProbe(ScreenManager screenMan) : base(screenMan) { }
+            public override void LoadContent()
+            {
+                System.Threading.Thread.Sleep(300);
+                throw new InvalidOperationException("missing asset");
+            }
+        }
+
+        class CountingLoadingScreen : LoadingScreen
+        {
+            public int frames;
+            public TimeSpan total;
+            public CountingLoadingScreen(ScreenManager screenMan) : base(screenMan) { }
+            public override void DrawThreaded(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, PrimitiveBatch primitiveBatch, GameTime gameTime)
+            {
+                frames++;
+                total = gameTime.TotalGameTime;
+            }
         }
 
         [Fact]
@@ -122,6 +176,54 @@ namespace JungleJam.Tests
                 GameManager.screens.RemoveScreen("PrimTestLoading");
                 GameManager.screens.RemoveScreen("PrimTestProbe");
                 Assert.True(loadedFirst);
+            });
+
+            // A screen whose loading takes a while and then throws: the animation's clock runs on,
+            // the error reaches the caller and the animation stops.
+            CountingLoadingScreen counting = GameHost.Run(() =>
+            {
+                CountingLoadingScreen screen = new CountingLoadingScreen(GameManager.screens);
+                GameManager.screens.AddScreen("PrimTestLoading", screen, false);
+                GameManager.screens.AddScreen("PrimTestBroken", new BrokenProbe(GameManager.screens), false);
+                try
+                {
+                    Assert.Throws<InvalidOperationException>(() =>
+                        GameManager.screens.LoadingScreen_BeginLoad("PrimTestLoading", "PrimTestBroken", null));
+                }
+                finally
+                {
+                    GameManager.screens.RemoveScreen("PrimTestLoading");
+                    GameManager.screens.RemoveScreen("PrimTestBroken");
+                }
+                return screen;
+            });
+            Assert.True(counting.total >= TimeSpan.FromSeconds(0.2));
+            int frames = counting.frames;
+            System.Threading.Thread.Sleep(200);
+            Assert.Equal(frames, counting.frames);
+        }
+
+        [Fact]
+        public void SwapReplaceKeepsTheOnTopScreenLast()
+        {
+            GameHost.Run(() =>
+            {
+                foreach (string name in new[] { "PrimTestFrom", "PrimTestTo", "PrimTestTop" })
+                    GameManager.screens.AddScreen(name, new LoadProbe(GameManager.screens), false);
+                try
+                {
+                    GameManager.screens.SwapReplace("PrimTestFrom", "PrimTestTo", "PrimTestTop");
+                    var order = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, Screen>>)
+                        typeof(ScreenManager).GetField("screensCopy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .GetValue(GameManager.screens);
+                    Assert.Equal("PrimTestTop", order[order.Count - 1].Key);
+                    Assert.NotNull(order.Find(e => e.Key == "PrimTestTo").Value);
+                }
+                finally
+                {
+                    foreach (string name in new[] { "PrimTestFrom", "PrimTestTo", "PrimTestTop" })
+                        GameManager.screens.RemoveScreen(name);
+                }
             });
         }
     }

@@ -89,6 +89,13 @@ namespace JungleJam.Tests
                     GameManager.scores = saved;
                     DeviceManager devices = DeviceChosen();
 
+                    // A first run has no score file yet: nothing to read, and no failure.
+                    string file = System.IO.Path.Combine(Environment.GetEnvironmentVariable("JUNGLEJAM_SAVE_ROOT"), "Scores", "HighScores");
+                    if (File.Exists(file))
+                        File.Delete(file);
+                    Assert.True(devices.LoadHighScore());
+                    Assert.Same(saved, GameManager.scores);
+
                     Assert.True(devices.SaveHighScore());
                     Assert.True(devices.LoadHighScore());
                     Assert.NotSame(saved, GameManager.scores);

@@ -40,6 +40,23 @@ namespace JungleJam.Tests
         }
 
         [Fact]
+        public void EventsFireOnceAndAgainAfterReset()
+        {
+            var board = new StoryBoard(Vector2.Zero);
+            int fired = 0;
+            board.AddEvent(TimeSpan.FromSeconds(1), new EventHandler((sender, e) => fired++));
+            board.Start();
+            board.Update(Step(1.5));
+            board.Update(Step(0.5));
+            Assert.Equal(1, fired);
+
+            board.Reset();
+            board.Start();
+            board.Update(Step(1.5));
+            Assert.Equal(2, fired);
+        }
+
+        [Fact]
         public void SpriteStoryBoardDrivesSpriteProperties()
         {
             var sprite = new Sprite("blank");
