@@ -69,17 +69,20 @@ namespace JungleJam.Tests
         public void GridDrawsItsLinesInTwoAndThreeDimensions()
         {
             // Both cameras put world (x, y) or (x, z) at pixel (x + 32, y + 32) or (x + 32, z + 32).
-            Color[] flat = GameHost.Run(() => Render(() =>
-                Grid.Draw2D(GameManager.primitiveBatch, Matrix.CreateTranslation(32, 32, 0),
-                    Matrix.CreateOrthographicOffCenter(0, 64, 64, 0, 0, 1), Color.Lime,
-                    new Vector2(0.5f, 0.5f), 8, 4, 4)));
-            Color[] ground = GameHost.Run(() => Render(() =>
-                Grid.Draw(GameManager.primitiveBatch,
-                    Matrix.CreateLookAt(new Vector3(0, 10, 0), Vector3.Zero, Vector3.Forward),
-                    Matrix.CreateOrthographic(64, 64, 1, 20), Color.Lime,
-                    new Vector3(0.5f, 0, 0.5f), 8, 4, 4)));
+            Func<int, int, Color[][]> draw = (rows, columns) => new[]
+            {
+                GameHost.Run(() => Render(() =>
+                    Grid.Draw2D(GameManager.primitiveBatch, Matrix.CreateTranslation(32, 32, 0),
+                        Matrix.CreateOrthographicOffCenter(0, 64, 64, 0, 0, 1), Color.Lime,
+                        new Vector2(0.5f, 0.5f), 8, rows, columns))),
+                GameHost.Run(() => Render(() =>
+                    Grid.Draw(GameManager.primitiveBatch,
+                        Matrix.CreateLookAt(new Vector3(0, 10, 0), Vector3.Zero, Vector3.Forward),
+                        Matrix.CreateOrthographic(64, 64, 1, 20), Color.Lime,
+                        new Vector3(0.5f, 0, 0.5f), 8, rows, columns)))
+            };
 
-            foreach (Color[] pixels in new[] { flat, ground })
+            foreach (Color[] pixels in draw(4, 4))
             {
                 // Lines at 16.5, 24.5, ... 48.5 both ways: pixel column 24 is on one, 20 is between.
                 Assert.Equal(Color.Lime, pixels[30 * 64 + 24]);
@@ -89,16 +92,7 @@ namespace JungleJam.Tests
             }
 
             // Four rows by two columns: x from 16.5 to 48.5, y (or z) from 24.5 to 40.5.
-            Color[] wideFlat = GameHost.Run(() => Render(() =>
-                Grid.Draw2D(GameManager.primitiveBatch, Matrix.CreateTranslation(32, 32, 0),
-                    Matrix.CreateOrthographicOffCenter(0, 64, 64, 0, 0, 1), Color.Lime,
-                    new Vector2(0.5f, 0.5f), 8, 4, 2)));
-            Color[] wideGround = GameHost.Run(() => Render(() =>
-                Grid.Draw(GameManager.primitiveBatch,
-                    Matrix.CreateLookAt(new Vector3(0, 10, 0), Vector3.Zero, Vector3.Forward),
-                    Matrix.CreateOrthographic(64, 64, 1, 20), Color.Lime,
-                    new Vector3(0.5f, 0, 0.5f), 8, 4, 2)));
-            foreach (Color[] pixels in new[] { wideFlat, wideGround })
+            foreach (Color[] pixels in draw(4, 2))
             {
                 Assert.Equal(Color.Lime, pixels[30 * 64 + 48]);
                 Assert.Equal(Color.Lime, pixels[24 * 64 + 44]);
