@@ -1,7 +1,7 @@
 // Stands in for MonoGame's Microsoft.Xna.Framework.Media.Video and VideoPlayer, which throw on
 // DesktopGL, and for the missing company video. It is compiled into the game itself, so these
 // types take the place of MonoGame's. "Company Intro.xnb" (made by
-// 001_JungleJam/Content/make_placeholders.py) names VideoReader and holds only the video's length;
+// JungleJam/Content/make_placeholders.py) names VideoReader and holds only the video's length;
 // the player shows a black frame for that long and then reports Stopped, as after the real video.
 using System;
 using System.Diagnostics;
