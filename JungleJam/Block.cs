@@ -79,7 +79,7 @@ namespace JungleJam
         public int m_gridWidth;
         public int m_gridHeight;
         private Sprite m_blockTexture;
-        private Sprite m_expolodeTexture;
+        private Sprite m_explodeTexture;
         private DropStates m_dropState = DropStates.Static;
         private ScrollState m_scrollState = ScrollState.Static;
         private SqueezeStates m_squeezeState = SqueezeStates.Static;
@@ -106,8 +106,8 @@ namespace JungleJam
             RandomTexture();
             // Each block gets its own copy of the explosion sprite so frame timing is not shared
             // between blocks.
-            m_expolodeTexture = Sprite.Copy(BlockTextures.m_explode);
-            m_expolodeTexture.Play(0);
+            m_explodeTexture = Sprite.Copy(BlockTextures.m_explode);
+            m_explodeTexture.Play(0);
         }
 
         private void RandomTexture()
@@ -197,22 +197,22 @@ namespace JungleJam
         private void DropDown(GameTime gameTime)
         {
             // Rows and columns are fixed at 12 high and 15 wide here rather than read from the
-            // grid size, so tempTwo = index + 15 is the cell one row below.
+            // grid size, so toIndex = index + 15 is the cell one row below.
             if (m_y < 11 && m_x < 15 && m_x > -1)
             {
-                int tempOne = m_y * m_gridWidth + m_x;
-                int tempTwo = (m_y * m_gridWidth + m_x) + 15;
+                int fromIndex = m_y * m_gridWidth + m_x;
+                int toIndex = (m_y * m_gridWidth + m_x) + 15;
 
                 // Once falling, the block keeps animating even if the cell below has since filled,
                 // because it already owns its new slot.
-                if (m_grid[tempTwo] == null || m_dropState == DropStates.Falling)
+                if (m_grid[toIndex] == null || m_dropState == DropStates.Falling)
                 {
                     if (m_dropState == DropStates.Static)
                     {
                         m_dropState = DropStates.Falling;
                         m_y++;
-                        m_grid[tempTwo] = this;
-                        m_grid[tempOne] = null;
+                        m_grid[toIndex] = this;
+                        m_grid[fromIndex] = null;
                     }
                     else
                     {
@@ -254,17 +254,17 @@ namespace JungleJam
         {
             if (m_y > 0 && m_x < 15 && m_x > -1)
             {
-                int tempOne = m_y * m_gridWidth + m_x;
-                int tempTwo = (m_y * m_gridWidth + m_x) - 15;
+                int fromIndex = m_y * m_gridWidth + m_x;
+                int toIndex = (m_y * m_gridWidth + m_x) - 15;
 
-                if (m_grid[tempTwo] == null || m_dropState == DropStates.Falling)
+                if (m_grid[toIndex] == null || m_dropState == DropStates.Falling)
                 {
                     if (m_dropState == DropStates.Static)
                     {
                         m_dropState = DropStates.Falling;
                         m_y--;
-                        m_grid[tempTwo] = this;
-                        m_grid[tempOne] = null;
+                        m_grid[toIndex] = this;
+                        m_grid[fromIndex] = null;
                     }
                     else
                     {
@@ -311,8 +311,7 @@ namespace JungleJam
                     GameManager.audio.PlaySound("Rock");
                     if (m_x < 0)
                     {
-                        int tempTwo = (m_y * m_gridWidth + (m_gridWidth - 1));
-                        m_grid[tempTwo] = this;
+                        m_grid[m_y * m_gridWidth + (m_gridWidth - 1)] = this;
                         m_x = m_gridWidth - 1;
                         m_absPos.X = m_x * 45 + M_XOFFSET;
                         m_waitToDrop = true;
@@ -330,8 +329,7 @@ namespace JungleJam
                     // A column past the right edge wraps to column 0 of the same row.
                     if (m_x > m_gridWidth - 1)
                     {
-                        int tempTwo = (m_y * m_gridWidth);
-                        m_grid[tempTwo] = this;
+                        m_grid[m_y * m_gridWidth] = this;
                         m_x = 0;
                         m_absPos.X = m_x * 45 + M_XOFFSET;
                         m_waitToDrop = true;
@@ -396,13 +394,13 @@ namespace JungleJam
         private void ManageExploding(GameTime gameTime)
         {
             // The explosion sprite advances every frame even when not exploding.
-            m_expolodeTexture.Update(gameTime);
+            m_explodeTexture.Update(gameTime);
 
             if (m_exploding)
             {
                 // Runs once the explosion animation wraps back to its first loop, then removes the
                 // block.
-                if (m_expolodeTexture.LoopNumber == 0)
+                if (m_explodeTexture.LoopNumber == 0)
                 {
                     GameManager.audio.PlaySound("Explosion");
                     Die();
@@ -430,8 +428,8 @@ namespace JungleJam
         }
 
         /// <summary>
-        /// Raises the death event without hexGraph and marks the block dead; the event has no null
-        /// check, so a handler must be attached before any block dies.
+        /// Raises the death event without a connection check and marks the block dead; the event has
+        /// no null check, so a handler must be attached before any block dies.
         /// </summary>
         public void Die()
         {
@@ -500,8 +498,8 @@ namespace JungleJam
         {
             m_killNeighbors = killNeighbors;
             m_exploding = true;
-            m_expolodeTexture.Play(1);
-            m_expolodeTexture.FPS += m_rand.Next(5);
+            m_explodeTexture.Play(1);
+            m_explodeTexture.FPS += m_rand.Next(5);
         }
 
         /// <summary>
@@ -601,22 +599,22 @@ namespace JungleJam
         {
             if (direction == ScrollState.Left)
             {
-                int tempOne = m_y * m_gridWidth + m_x;
-                int tempTwo = (m_y * m_gridWidth + (m_x - 1));
+                int fromIndex = m_y * m_gridWidth + m_x;
+                int toIndex = (m_y * m_gridWidth + (m_x - 1));
                 --m_x;
-                if (m_x < 0) tempTwo = m_y * m_gridWidth + (m_gridWidth - 1);
-                m_grid[tempTwo] = this;
-                if (m_grid[tempOne] == this) m_grid[tempOne] = null;
+                if (m_x < 0) toIndex = m_y * m_gridWidth + (m_gridWidth - 1);
+                m_grid[toIndex] = this;
+                if (m_grid[fromIndex] == this) m_grid[fromIndex] = null;
                 m_scrollState = ScrollState.Left;
             }
             if (direction == ScrollState.Right)
             {
-                int tempOne = m_y * m_gridWidth + m_x;
-                int tempTwo = (m_y * m_gridWidth + (m_x + 1));
+                int fromIndex = m_y * m_gridWidth + m_x;
+                int toIndex = (m_y * m_gridWidth + (m_x + 1));
                 ++m_x;
-                if (m_x > m_gridWidth - 1) tempTwo = m_y * m_gridWidth;
-                m_grid[tempTwo] = this;
-                if (m_grid[tempOne] == this) m_grid[tempOne] = null;
+                if (m_x > m_gridWidth - 1) toIndex = m_y * m_gridWidth;
+                m_grid[toIndex] = this;
+                if (m_grid[fromIndex] == this) m_grid[fromIndex] = null;
                 m_scrollState = ScrollState.Right;
             }
             if (direction == ScrollState.Static)
@@ -631,13 +629,13 @@ namespace JungleJam
         /// </summary>
         public void MoveUp()
         {
-            int tempOne = m_y * m_gridWidth + m_x;
-            int tempTwo = (m_y * m_gridWidth + m_x) - 15;
+            int fromIndex = m_y * m_gridWidth + m_x;
+            int toIndex = (m_y * m_gridWidth + m_x) - 15;
             if (m_y > 0)
             {
                 --m_y;
-                m_grid[tempTwo] = this;
-                m_grid[tempOne] = null;
+                m_grid[toIndex] = this;
+                m_grid[fromIndex] = null;
 
                 m_riseState = RiseState.RisingUp;
             }
@@ -648,13 +646,13 @@ namespace JungleJam
         /// </summary>
         public void MoveDown()
         {
-            int tempOne = m_y * m_gridWidth + m_x;
-            int tempTwo = (m_y * m_gridWidth + m_x) + 15;
+            int fromIndex = m_y * m_gridWidth + m_x;
+            int toIndex = (m_y * m_gridWidth + m_x) + 15;
             if (m_y < 11)
             {
                 ++m_y;
-                m_grid[tempTwo] = this;
-                m_grid[tempOne] = null;
+                m_grid[toIndex] = this;
+                m_grid[fromIndex] = null;
 
                 m_riseState = RiseState.RisingDown;
             }
@@ -662,14 +660,14 @@ namespace JungleJam
 
         public void MoveRight()
         {
-            int tempOne = m_y * m_gridWidth + m_x;
-            int tempTwo = (m_y * m_gridWidth + (m_x + 1));
+            int fromIndex = m_y * m_gridWidth + m_x;
+            int toIndex = (m_y * m_gridWidth + (m_x + 1));
 
             if (m_x < m_gridWidth - 1)
             {
                 ++m_x;
-                m_grid[tempTwo] = this;
-                m_grid[tempOne] = null;
+                m_grid[toIndex] = this;
+                m_grid[fromIndex] = null;
 
                 m_squeezeState = SqueezeStates.SqueezingRight;
             }
@@ -677,14 +675,14 @@ namespace JungleJam
 
         public void MoveLeft()
         {
-            int tempOne = m_y * m_gridWidth + m_x;
-            int tempTwo = (m_y * m_gridWidth + (m_x - 1));
+            int fromIndex = m_y * m_gridWidth + m_x;
+            int toIndex = (m_y * m_gridWidth + (m_x - 1));
 
             if (m_x > 0)
             {
                 --m_x;
-                m_grid[tempTwo] = this;
-                m_grid[tempOne] = null;
+                m_grid[toIndex] = this;
+                m_grid[fromIndex] = null;
 
                 m_squeezeState = SqueezeStates.SqueezingLeft;
             }
@@ -706,12 +704,12 @@ namespace JungleJam
                 m_grid[mixWith.m_y * m_gridWidth + mixWith.m_x] = this;
                 m_grid[m_y * m_gridWidth + m_x] = mixWith;
 
-                int newXofThis = m_x;
-                int newYofThis = m_y;
+                int oldX = m_x;
+                int oldY = m_y;
                 m_x = mixWith.m_x;
                 m_y = mixWith.m_y;
-                mixWith.m_x = newXofThis;
-                mixWith.m_y = newYofThis;
+                mixWith.m_x = oldX;
+                mixWith.m_y = oldY;
             }
         }
 
@@ -740,7 +738,7 @@ namespace JungleJam
         public void DrawExplode(SpriteBatch sprBatch, Color color)
         {
             if (m_exploding)
-                m_expolodeTexture.Draw(sprBatch, m_absPos, color);
+                m_explodeTexture.Draw(sprBatch, m_absPos, color);
         }
 
         /// <summary>
@@ -748,9 +746,9 @@ namespace JungleJam
         /// </summary>
         public bool TestHit(Vector2 pos)
         {
-            int fooX = (int)(m_absPos.X - pos.X);
-            int fooY = (int)(m_absPos.Y - pos.Y);
-            if (Math.Abs(fooX) < 23 && Math.Abs(fooY) < 23)
+            int dx = (int)(m_absPos.X - pos.X);
+            int dy = (int)(m_absPos.Y - pos.Y);
+            if (Math.Abs(dx) < 23 && Math.Abs(dy) < 23)
                 return true;
             else
                 return false;

@@ -42,7 +42,7 @@ namespace JungleJam
 
         /// <summary>
         /// Starts the tumble moving right and upward; 5 is added to Y each frame, so it rises for
-        /// six frames before falling.
+        /// five frames, holds on the sixth, then falls.
         /// </summary>
         Vector2 killerBlockVelocity = new Vector2(20, -30);
         List<Sprite> normalBlocks = new List<Sprite>();
@@ -92,8 +92,7 @@ namespace JungleJam
                 {
                     //time to drop new blocks
                     timeTilNextBlock = TimeSpan.FromSeconds(rand.Next(50)/100f);
-                    Sprite block = null;
-                    block = RandColor();
+                    Sprite block = RandColor();
 
                     // The X range excludes 610, so a single-width block always starts left of 610.
                     block.Position = new Vector2(rand.Next(0,610), -15);
@@ -102,8 +101,7 @@ namespace JungleJam
 
                     normalBlocks.Add(block);
                     //multi-row?
-                    int doubleRow = rand.Next(10);
-                    if (doubleRow > 5)
+                    if (rand.Next(10) > 5)
                     {
                         // The block is shifted right by 190 to 669 pixels; this moves the same
                         // block, it does not add a second one.
@@ -120,8 +118,8 @@ namespace JungleJam
 
             if (m_currState == BlockState.DropKiller)
             {
-                // This timer is reset here but nothing in this state reads it, and the state
-                // assignment keeps the same state.
+                // This timer still counts down and is reset, but has no effect: the assignment
+                // keeps the same state.
                 timeTilNextBlock -= gameTime.ElapsedGameTime;
                 if (timeTilNextBlock <= TimeSpan.Zero)
                 {

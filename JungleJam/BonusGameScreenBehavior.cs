@@ -18,7 +18,7 @@ namespace JungleJam
         private Sprite m_bananaTree = Sprite.Copy(BananaTextures.bananaTree);
         private BonusBanana m_accuracyBanana = new BonusBanana(Sprite.Copy(BananaTextures.accuracyBanana), new Vector2(1084, 122));
         private BonusBanana m_effBanana = new BonusBanana(Sprite.Copy(BananaTextures.effBanana), new Vector2(1084, 122));
-        private BonusBanana m_bombsEarned = new BonusBanana(Sprite.Copy(BananaTextures.bombBanana), new Vector2(1049, 273));
+        private BonusBanana m_bombsBanana = new BonusBanana(Sprite.Copy(BananaTextures.bombBanana), new Vector2(1049, 273));
 
         private float m_eff = 0.0f;
         private float m_alpha = 0.0f;
@@ -42,10 +42,10 @@ namespace JungleJam
             base.Enter();
             m_accuracyBanana.m_bananaGone += new BananaGone(m_accuracyBanana_m_bananaGone);
             m_effBanana.m_bananaGone += new BananaGone(m_effBanana_m_bananaGone);
-            m_bombsEarned.m_bananaGone += new BananaGone(m_bombsEarned_m_bananaGone);
+            m_bombsBanana.m_bananaGone += new BananaGone(m_bombsBanana_m_bananaGone);
         }
 
-        private void m_bombsEarned_m_bananaGone()
+        private void m_bombsBanana_m_bananaGone()
         {
             m_currState = BonusStates.fadeOut;
             // Bombs move into the saved data and the screen count is cleared, so they are not
@@ -65,7 +65,7 @@ namespace JungleJam
         private void m_effBanana_m_bananaGone()
         {
             m_currState = BonusStates.bombs;
-            m_bombsEarned.Start();
+            m_bombsBanana.Start();
             // m_eff is set in Draw, so it depends on Draw having run before this banana is gone.
             GameManager.data.score += (int)m_eff;
         }
@@ -108,7 +108,7 @@ namespace JungleJam
             //Update all pieces;
             m_accuracyBanana.Update(gameTime);
             m_effBanana.Update(gameTime);
-            m_bombsEarned.Update(gameTime);
+            m_bombsBanana.Update(gameTime);
            
 
 
@@ -145,7 +145,7 @@ namespace JungleJam
                 string effToString = String.Format("{0:00}", m_eff);
                 m_effBanana.Draw(sprBatch, effToString, Color.White * m_alpha);
 
-                m_bombsEarned.Draw(sprBatch, m_gameScreen.m_bombsEarned.ToString(), Color.White * m_alpha);
+                m_bombsBanana.Draw(sprBatch, m_gameScreen.m_bombsEarned.ToString(), Color.White * m_alpha);
 
             }
 

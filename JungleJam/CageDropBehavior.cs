@@ -13,7 +13,7 @@ namespace JungleJam
     {
         private MonkeyBeatScreen m_screen;
 
-        private BlockState m_currState = BlockState.CageDrop;
+        private CageState m_currState = CageState.CageDrop;
         private TimeSpan timeTilSwap = TimeSpan.FromSeconds(3);
 
         private Sprite cage = Sprite.Copy(MiscTextures.m_cage);
@@ -33,7 +33,7 @@ namespace JungleJam
         {
             base.Execute(gameTime);
 
-            if (m_currState == BlockState.CageDrop)
+            if (m_currState == CageState.CageDrop)
             {
                 // Moves 30 units per update, so the cage lands after about 24 updates.
                 cage.Position += new Vector2(0, 30);
@@ -41,11 +41,11 @@ namespace JungleJam
                 {
                     // Snaps to 470 because the 30-unit steps overshoot it.
                     cage.Position = new Vector2(700, 470);
-                    m_currState = BlockState.Delay;
+                    m_currState = CageState.Delay;
                 }
             }
 
-            if (m_currState == BlockState.Delay)
+            if (m_currState == CageState.Delay)
             {
                 timeTilSwap -= gameTime.ElapsedGameTime;
                 if (timeTilSwap <= TimeSpan.Zero)
@@ -62,7 +62,7 @@ namespace JungleJam
         {
             cage.Draw(sprBatch, Color.White);
         }
-        private enum BlockState
+        private enum CageState
         {
             CageDrop,
             Delay

@@ -30,7 +30,7 @@ namespace JungleJam
         public Texture2D companyVideoTexture;
         public Rectangle videoRect;
 
-        private bool hasLooped = false;//This is used to initiate the screen swap once the video has played
+        private bool videoStarted = false;//Keeps the video from being played again and its last frame drawn
 
         public CompanyIntroScreen(ScreenManager screenMan)
             : base(screenMan)
@@ -70,7 +70,7 @@ namespace JungleJam
             if (player != null)
             {
                 //When the current screen is playing, the play is active, and the video hasn't been played, play the video
-                if ((currentScreenState == ScreenState.Active) && (player.State == MediaState.Stopped) && !(hasLooped))
+                if ((currentScreenState == ScreenState.Active) && (player.State == MediaState.Stopped) && !(videoStarted))
                 {
                     player.Play(companyVideo);
                 }
@@ -78,9 +78,9 @@ namespace JungleJam
                 if (player.State == MediaState.Playing)
                 {
 
-                    // Set only once the player reports Playing, so a video that never starts never
-                    // triggers the swap.
-                    hasLooped = true;
+                    // Set once the player reports Playing, so the stopped state after the video is
+                    // not taken as a reason to play it again.
+                    videoStarted = true;
                 }
 
                 //When the video has stopped, transition off the screen
@@ -105,7 +105,7 @@ namespace JungleJam
                     companyVideoTexture = player.GetTexture();
                     spriteBatch.Draw(companyVideoTexture, videoRect, Color.White * this.TransitionPosition);
                 }
-                else if ((player.State == MediaState.Stopped) && (hasLooped))
+                else if ((player.State == MediaState.Stopped) && (videoStarted))
                 {
                     // After playback the player gives no texture, so the last grabbed frame is
                     // reused for the fade.

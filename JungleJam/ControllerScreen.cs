@@ -113,7 +113,7 @@ namespace JungleJam
                 if (fromScreen is InfoScreen)
                 {
                     // Coming from Info, camera X runs from 1920 to 640, so the background slides
-                    // in from the right.
+                    // in from the left.
                     cam.Position = new Vector2(1920 - 1280 * TransitionPosition, 360);
 
                 }
@@ -122,7 +122,7 @@ namespace JungleJam
             if (currentScreenState == ScreenState.TransitionOff)
             {
 
-                // Camera X runs from 1920 back to 640 as TransitionPosition rises.
+                // Camera X runs from 640 out to 1920 as TransitionPosition falls from 1 to 0.
                 cam.Position = new Vector2(640 + 1280 * (1 - TransitionPosition), 360);
             }
 

@@ -143,7 +143,7 @@ namespace JungleJam
         /// </summary>
         void ButtonClick(IAsyncResult result)
         {
-            int? boxClicked = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace JungleJam
         {
             base.HandleInput();
 
-            // Menu navigation runs before the Visible check, so the selection can change during
+            // Menu navigation runs before the Active check, so the selection can change during
             // transitions.
             HandleMenuInput(GameManager.mainPlayer.Index);
 
@@ -155,7 +155,7 @@ namespace JungleJam
         /// </summary>
         private void ButtonClick(IAsyncResult result)
         {
-            int? clickResult = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
         }
 
         /// <summary>
@@ -239,8 +239,7 @@ namespace JungleJam
                 if (fromScreen is WonLevelScreen)
                 {
                     transitionPosition = 1 - fromScreen.TransitionPosition;
-                    // As the other screen's position goes from 1 to 0, the camera goes from x=-640
-                    // to x=640.
+                    // The TransitionOn block below then sets the camera again.
                     cam.Position = new Vector2(-640 + 1280 * transitionPosition, 360);
                 }
             }

@@ -140,7 +140,7 @@ namespace JungleJam
         /// </summary>
         void ButtonClick(IAsyncResult result)
         {
-            int? b = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace JungleJam
             base.SwappedHandler();
 
             // Every time the prompt is shown the selection goes back to "No".
-            selectedEntry = 0;
+            selectedEntry = (int)ExitScreenMenuEntries.No;
         }
 
         public override void HandleInput()
@@ -106,11 +106,11 @@ namespace JungleJam
             base.Update(gameTime);
             cam.UpdateCamera(gameTime);
             m_snake.Update(gameTime);
-            Oscilate(gameTime);
+            Oscillate(gameTime);
             HandleInput();
         }
 
-        private void Oscilate(GameTime gameTime)
+        private void Oscillate(GameTime gameTime)
         {
             // Selected entry pulses between scale 0.91 and 1.09, one full cycle about every 6.28
             // seconds of game time.
@@ -124,7 +124,7 @@ namespace JungleJam
             if (currentScreenState == ScreenState.TransitionOff)
             {
                 // Camera y runs from -217 at transitionPosition 0 to 577 - 217 = 360 at 1,
-                // dropping the prompt in from above to its centred resting place.
+                // raising the prompt from below the screen to its centred resting place.
                 cam.Position = new Vector2(640, 577 * transitionPosition - 217);
             }
             if (currentScreenState == ScreenState.TransitionOn)

@@ -45,8 +45,8 @@ namespace JungleJam
                 {
                     if (Monkify.gravityDirection)
                     {
-                        // Existing blocks shift up one row before the new row goes in at rows
-                        // 11-12, so the new row never lands on an occupied cell.
+                        // Existing blocks shift up one row before the new row goes in at row
+                        // 11, so the new row never lands on an occupied cell.
                         for (int i = 0; i < m_gameScreen.m_blocks.Count(); i++)
                         {
                             if (m_gameScreen.m_blocks[i] != null) m_gameScreen.m_blocks[i].MoveUp();
@@ -57,8 +57,8 @@ namespace JungleJam
                     }
                     else
                     {
-                        // Walks backwards when shifting down; the new row then goes in at rows
-                        // 0-1.
+                        // Walks backwards when shifting down; the new row then goes in at row
+                        // 0.
                         for (int i = m_gameScreen.m_blocks.Count() - 1; i >= 0; i--)
                         {
                             if (m_gameScreen.m_blocks[i] != null) m_gameScreen.m_blocks[i].MoveDown();

@@ -12,7 +12,7 @@ using Microsoft.Xna.Framework.Media;
 namespace JungleJam
 {
     /// <summary>
-    /// Entry point: 1280x720 back buffer, the shared game manager and gamer services, fonts and
+    /// The game class: 1280x720 back buffer, the shared game manager and gamer services, fonts and
     /// every named screen.
     /// </summary>
     public class Game : Microsoft.Xna.Framework.Game

@@ -766,10 +766,10 @@ namespace JungleJam
             // left.
             if (Monkify.inverseActivated)
             {
-                float newSpeed = GameManager.data.cursorSpeed;
+                float cursorSpeed = GameManager.data.cursorSpeed;
 
-                if (GameManager.input.ThumbStickTimedDown(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), 0.4f) ||
-                    GameManager.input.DPadTimedDown(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedDown(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), 0.4f) ||
+                    GameManager.input.DPadTimedDown(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorY > 0)
                     {
@@ -778,8 +778,8 @@ namespace JungleJam
                     }
                 }
 
-                if (GameManager.input.ThumbStickTimedUp(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), -0.4f) ||
-                    GameManager.input.DPadTimedUp(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedUp(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), -0.4f) ||
+                    GameManager.input.DPadTimedUp(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorY < 11)
                     {
@@ -788,8 +788,8 @@ namespace JungleJam
                     }
                 }
 
-                if (GameManager.input.ThumbStickTimedRight(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), 0.4f) ||
-                    GameManager.input.DPadTimedRight(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedRight(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), 0.4f) ||
+                    GameManager.input.DPadTimedRight(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorX > 0)
                     {
@@ -798,8 +798,8 @@ namespace JungleJam
                     }
                 }
 
-                if (GameManager.input.ThumbStickTimedLeft(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), -0.4f) ||
-                    GameManager.input.DPadTimedLeft(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedLeft(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), -0.4f) ||
+                    GameManager.input.DPadTimedLeft(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorX < 14)
                     {
@@ -810,10 +810,10 @@ namespace JungleJam
             }
             else
             {
-                float newSpeed = GameManager.data.cursorSpeed;
+                float cursorSpeed = GameManager.data.cursorSpeed;
 
-                if (GameManager.input.ThumbStickTimedDown(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), 0.4f) ||
-                    GameManager.input.DPadTimedDown(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedDown(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), 0.4f) ||
+                    GameManager.input.DPadTimedDown(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorY < 11)
                     {
@@ -822,8 +822,8 @@ namespace JungleJam
                     }
                 }
 
-                if (GameManager.input.ThumbStickTimedUp(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), -0.4f) ||
-                    GameManager.input.DPadTimedUp(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedUp(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), -0.4f) ||
+                    GameManager.input.DPadTimedUp(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorY > 0)
                     {
@@ -832,8 +832,8 @@ namespace JungleJam
                     }
                 }
 
-                if (GameManager.input.ThumbStickTimedRight(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), 0.4f) ||
-                    GameManager.input.DPadTimedRight(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedRight(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), 0.4f) ||
+                    GameManager.input.DPadTimedRight(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorX < 14)
                     {
@@ -842,8 +842,8 @@ namespace JungleJam
                     }
                 }
 
-                if (GameManager.input.ThumbStickTimedLeft(GameManager.mainPlayer.Index, false, (int)(13.0f - newSpeed), -0.4f) ||
-                    GameManager.input.DPadTimedLeft(GameManager.mainPlayer.Index, (int)(13.0f - newSpeed)))
+                if (GameManager.input.ThumbStickTimedLeft(GameManager.mainPlayer.Index, false, (int)(13.0f - cursorSpeed), -0.4f) ||
+                    GameManager.input.DPadTimedLeft(GameManager.mainPlayer.Index, (int)(13.0f - cursorSpeed)))
                 {
                     if (m_cursorX > 0)
                     {
@@ -967,7 +967,7 @@ namespace JungleJam
             // Accuracy is only recomputed once there is a miss, and otherwise stays at 100. For
             // example, 2 misses in 8 attempts gives 100 - 25 = 75.
             if (numAttempts > 0 && numMissed > 0)
-                m_accuracy = 100 - ((float)numMissed / (float)numAttempts) * 100;
+                m_accuracy = 100 - ((float)numMissed / numAttempts) * 100;
 
             currBehavior.Execute(gameTime);
 
@@ -1012,7 +1012,6 @@ namespace JungleJam
 
                 if (m_blocks.Contains(block))
                 {
-                    // Adds the score
                     m_deathCount++;
                     // The third death in a frame means the group has reached three, so the held
                     // blocks can now be cleared.
@@ -1065,9 +1064,7 @@ namespace JungleJam
                 // the grid but scores nothing here.
                 if (m_blocks.Contains(block))
                 {
-                    int index = 0;
-
-                    index = m_blocks.IndexOf(block);
+                    int index = m_blocks.IndexOf(block);
                     m_blocks.RemoveAt(index);
                     m_blocks.Insert(index, null);
                 }
@@ -1081,8 +1078,7 @@ namespace JungleJam
         /// </summary>
         public void ManageBlocks(GameTime gameTime)
         {
-            // The blocks are walked from the last index to the first. This order is kept from the
-            // existing code.
+            // The blocks are walked from the last index to the first.
             for (int i = m_blocks.Count - 1; i >= 0; i--)
             {
                 if (m_blocks[i] != null)
@@ -1164,7 +1160,7 @@ namespace JungleJam
                     if (emptyColumn <= 7)
                     {
                         // Blocks are moved right while walking the list from the end, and left
-                        // while walking from the start. This order is kept from the existing code.
+                        // while walking from the start.
                         for (int j = m_blocks.Count - 1; j >= 0; j--)
                         {
                             if (m_blocks[j] != null)
@@ -1268,14 +1264,14 @@ namespace JungleJam
 
                     newBlock.m_blockDies += new BlockDiesDelegate(BlockDiesHandler);
 
-                    int tell = 0;
+                    int roll = 0;
 
                     if (GameManager.data.bombsEnabled == true)
                     {
                         // Next(bombRatio) <= 1 hits on 2 values out of bombRatio. For example, a
                         // ratio of 400 gives a 1 in 200 chance, and a ratio of 100 gives 1 in 50.
-                        tell = m_rand.Next(GameManager.data.bombRatio);
-                        if (tell <= 1)
+                        roll = m_rand.Next(GameManager.data.bombRatio);
+                        if (roll <= 1)
                         {
                             newBlock.ChangeColor(Block.BlockColor.Bomb);
                         }
@@ -1285,8 +1281,8 @@ namespace JungleJam
                     // turned into a bomb can therefore become stone instead.
                     if (Monkify.stoneActivated == true)
                     {
-                        tell = m_rand.Next(10);
-                        if (tell <= 1)
+                        roll = m_rand.Next(10);
+                        if (roll <= 1)
                         {
                             newBlock.ChangeColor(Block.BlockColor.Stone);
                         }
@@ -1392,8 +1388,8 @@ namespace JungleJam
 
                     if (Monkify.stoneActivated == true)
                     {
-                        int tell = m_rand.Next(10);
-                        if (tell <= 1)
+                        int roll = m_rand.Next(10);
+                        if (roll <= 1)
                         {
                             newBlock.ChangeColor(Block.BlockColor.Stone);
                         }
@@ -1498,8 +1494,7 @@ namespace JungleJam
             }
 
             // The score is formatted with thousands separators, so 12345 shows as "12,345".
-            string pts = String.Format("{0:#,##0}", GameManager.data.score);
-            GameManager.gameText["Small"].Draw(pts, new Vector2(1087, 129), Color.Black);
+            GameManager.gameText["Small"].Draw(String.Format("{0:#,##0}", GameManager.data.score), new Vector2(1087, 129), Color.Black);
 
             if (m_linesLeft <= 3)
                 GameManager.gameText["Small"].Draw(m_linesLeft.ToString(), new Vector2(1053, 197), Color.Red);
@@ -1652,9 +1647,7 @@ namespace JungleJam
                 float cursorX = m_cursorX * 45 + M_XOFFSET;
                 float cursorY = m_cursorY * 45 + M_YOFFSET;
 
-                Vector2 tempPos = new Vector2(cursorX, cursorY);
-
-                m_blackOut.Parameters["cursorSpot"].SetValue(tempPos);
+                m_blackOut.Parameters["cursorSpot"].SetValue(new Vector2(cursorX, cursorY));
                 m_blackOut.CurrentTechnique.Passes[0].Apply();
 
                 spriteBatch.Draw(m_blackOutTarget, Vector2.Zero, Color.White);

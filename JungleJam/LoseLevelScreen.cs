@@ -111,12 +111,12 @@ namespace JungleJam
 
             base.Update(gameTime);
             cam.UpdateCamera(gameTime);
-            Oscilate(gameTime);
+            Oscillate(gameTime);
             HandleInput();
 
         }
 
-        void Oscilate(GameTime gameTime)
+        void Oscillate(GameTime gameTime)
         {
             // Scale swings between 0.91 and 1.09 with a period of about 6.28 seconds of total game
             // time, e.g. 1 + sin(1.57) * .09 = 1.09.
@@ -146,7 +146,7 @@ namespace JungleJam
             {
                 if (toScreen is MainMenuScreen)
                 {
-                    // Camera X runs from -640 back to 640 as TransitionPosition rises, sliding the
+                    // Camera X runs from 640 to -640 as TransitionPosition falls, sliding the
                     // pop-up sideways toward the main menu.
                     cam.Position = new Vector2(640 - 1280 * (1 - TransitionPosition), 360);
 

@@ -6,8 +6,8 @@ using XNALibrary;
 namespace JungleJam
 {
     /// <summary>
-    /// After a loss, shows the caged monkey for one animation loop, restores the score and refills
-    /// the grid.
+    /// On entering a locked-up-monkey level (not on a retry after a loss), shows the caged monkey for
+    /// one animation loop, restores the score and refills the grid.
     /// </summary>
     public class MonkeyLockedUpGameScreenBehavior : Behavior
     {

@@ -60,13 +60,13 @@ namespace JungleJam
                 // The ratio passes 1 on overshoot, and Lerp extrapolates, so distY can exceed
                 // m_upDistance before the clamp below.
                 float distY = MathHelper.Lerp(0, m_upDistance, (float)(m_currTime.TotalSeconds / m_upTime.TotalSeconds));
-                (myActor as Monkey).m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
+                m_myMonkey.m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
 
                 // Clamps to the full rise and resets the timer for the pause.
                 if (distY >= m_upDistance)
                 {
                     distY = m_upDistance;
-                    (myActor as Monkey).m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
+                    m_myMonkey.m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
                     m_currState = PopupState.Pause;
                     m_currTime = System.TimeSpan.Zero;
                 }
@@ -87,13 +87,13 @@ namespace JungleJam
                 m_currTime += gameTime.ElapsedGameTime;
 
                 float distY = MathHelper.Lerp(m_upDistance, 0, (float)(m_currTime.TotalSeconds / m_upTime.TotalSeconds));
-                (myActor as Monkey).m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
+                m_myMonkey.m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
 
                 // Back at the start, below the bottom edge, the popup is over.
                 if (distY <= 0)
                 {
                     distY = 0;
-                    (myActor as Monkey).m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
+                    m_myMonkey.m_position = new Vector2(m_myMonkey.m_position.X, (720 - distY) + M_MONKEYOFFSET);
                     m_currState = PopupState.None;
                 }
             }

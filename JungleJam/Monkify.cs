@@ -13,13 +13,13 @@ namespace JungleJam
 
         //game monkify settings
         public static bool gravityEnabled = true;
+        public static bool gravityActivated = false;
+        public static bool gravityDirection = true;
+        public static bool gravityInTransition = false;
         /// <summary>
         /// Gravity and mix fire again and again: RepeatLeft counts down from TotalRepeat, one
         /// firing per Interval.
         /// </summary>
-        public static bool gravityActivated = false;
-        public static bool gravityDirection = true;
-        public static bool gravityInTransition = false;
         public static int gravityTotalRepeat = 3;
         /// <summary>
         /// Static initializers run in text order, so this reads the 3 above; if the two lines were

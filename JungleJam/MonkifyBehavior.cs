@@ -123,8 +123,8 @@ namespace JungleJam
             // straight into Pause on that same frame.
             if (m_currState == PopupState.GoUp)
             {
-                (myActor as Monkey).m_position = Movement.MoveTarget((myActor as Monkey).m_position, m_target, 20);
-                if (Movement.IsAtTarget((myActor as Monkey).m_position, m_target, 20))
+                m_monkey.m_position = Movement.MoveTarget(m_monkey.m_position, m_target, 20);
+                if (Movement.IsAtTarget(m_monkey.m_position, m_target, 20))
                 {
                     m_currState = PopupState.Pause;
                     // Switches to jumping animation 1 while paused.
@@ -151,8 +151,8 @@ namespace JungleJam
 
             if (m_currState == PopupState.GoDown)
             {
-                (myActor as Monkey).m_position = Movement.MoveTarget((myActor as Monkey).m_position, m_target, 20);
-                if (Movement.IsAtTarget((myActor as Monkey).m_position, m_target, 20))
+                m_monkey.m_position = Movement.MoveTarget(m_monkey.m_position, m_target, 20);
+                if (Movement.IsAtTarget(m_monkey.m_position, m_target, 20))
                 {
                     // None is terminal, so the monkey just stays off-screen.
                     m_currState = PopupState.None;

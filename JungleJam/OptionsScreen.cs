@@ -108,7 +108,7 @@ namespace JungleJam
                 // from 0 to 1 takes at least 100 updates.
                 float music = m_music.GetValue() + GameManager.input.ThumbStickPositionX(GameManager.mainPlayer.Index, false) * .01f;
                 m_music.SetValue(music);
-                // Clamped to 0..1 after setting, in case SetValue accepts values out of range.
+                // SetValue does not clamp, so the value is clamped to 0..1 here.
                 if (m_music.GetValue() <= 0)
                     m_music.SetValue(0);
                 if (m_music.GetValue() >= 1)

@@ -108,14 +108,14 @@ namespace JungleJam
 
             cam.UpdateCamera(gameTime);
 
-            //handle oscilation
-            Oscilate(gameTime);
+            //handle oscillation
+            Oscillate(gameTime);
 
-            // Input is handled here after the base update, which may also handle input itself.
+            // Input is handled after the base update has advanced the transition.
             HandleInput();
         }
 
-        void Oscilate(GameTime gameTime)
+        void Oscillate(GameTime gameTime)
         {
             // The selected entry's scale swings between 0.91 and 1.09 on a sine of total game
             // time.
@@ -141,7 +141,7 @@ namespace JungleJam
             }
             if (currentScreenState == ScreenState.TransitionOff)
             {
-                // Going to or from the main menu, the camera slides horizontally by a full 1280
+                // Going to the main menu, the camera slides horizontally by a full 1280
                 // width instead.
                 if (toScreen is MainMenuScreen)
                     cam.Position = new Vector2(640 - 1280 * (1 - TransitionPosition), 360);

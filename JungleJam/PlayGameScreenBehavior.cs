@@ -18,9 +18,6 @@ namespace JungleJam
         public int m_linesLeft = 15;
         TimeSpan m_newRowTimeLeft;
         TimeSpan m_gravityTimer = TimeSpan.FromSeconds(1);
-        /// <summary>
-        /// Not used in the code shown.
-        /// </summary>
         int numLeft = 0;
 
         int m_prevScore = 0;
@@ -280,8 +277,8 @@ namespace JungleJam
             // the overshoot.
             if (m_newRowTimeLeft <= TimeSpan.Zero)
             {
-                // Only true when the remaining time is at or below zero, so this never assigns
-                // anything; the lines below always set the value.
+                // This block runs only at or below zero time left, so the test below never passes;
+                // the lines after it always set the value.
                 if (Monkify.speedActivated)
                     if (m_newRowTimeLeft >= TimeSpan.FromSeconds(m_newRowInterval.TotalSeconds / 2))
                         m_newRowTimeLeft = TimeSpan.FromSeconds((m_newRowInterval.TotalSeconds / 2));
@@ -362,10 +359,8 @@ namespace JungleJam
             {
                 m_gameScreen.m_bombsEarned++;
                 m_gameScreen.ChangeBehavior(new DrainGridGameScreenBehavior(m_gameScreen));
-                int numBlocks = m_gameScreen.NumBlocks();
-                // Block count is read after the behavior change and stored for the drain
-                // animation.
-                m_gameScreen.m_blocksLeft = numBlocks;
+                // Blocks still on the board; the bonus stage scores from this count.
+                m_gameScreen.m_blocksLeft = m_gameScreen.NumBlocks();
                 m_gameScreen.m_linesLeft = 0;
                 Monkify.Reset();
                 m_gameScreen.ResetMonkey();
@@ -392,8 +387,8 @@ namespace JungleJam
             {
                 m_gameScreen.ChangeBehavior(new ExplodeGameScreenBehavior(m_gameScreen));
                 Monkify.Reset();
-                // Set right after Reset, which suggests Reset clears it; this keeps the loss check
-                // off while the board explodes.
+                // Reset leaves this flag alone; set, it makes the explosion wait one second before
+                // the first row goes.
                 Monkify.gravityInTransition = true;
                 m_gameScreen.ResetMonkey();
                 GameManager.audio.SetSongVariable("MusicSpeed", 50f);

@@ -73,8 +73,8 @@ namespace JungleJam
                         GameManager.data.score = 0;
                         GameManager.data.bombs = 0;
                         GameManager.data.currLevel = 1;
-                        // Also resets the cursor speed and unlocked colours, which
-                        // MonkeyEscapesScreen leaves alone.
+                        // Unlike MonkeyEscapesScreen, also resets the cursor speed, bombs, the
+                        // green colour and gameStarted.
                         GameManager.data.cursorSpeed = 8;
                         GameManager.data.bombsEnabled = false;
                         GameManager.data.pinkEnabled = false;
@@ -127,11 +127,11 @@ namespace JungleJam
         {
             base.Update(gameTime);
             cam.UpdateCamera(gameTime);
-            Oscilate(gameTime);
+            Oscillate(gameTime);
             HandleInput();
         }
 
-        private void Oscilate(GameTime gameTime)
+        private void Oscillate(GameTime gameTime)
         {
             // Driven by total game time, so the pulse continues smoothly between frames.
             m_selectedScale = new Vector2(1 + (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds) * 0.09f);

@@ -133,10 +133,10 @@ namespace JungleJam
                 if (m_linesLeft > 0)
                 {
                     // Every block moves up a row before the new bottom row is written into row 11.
-                    for (int blockCount = 0; blockCount < m_blocks.Count<Block>(); blockCount++)
+                    for (int i = 0; i < m_blocks.Count<Block>(); i++)
                     {
-                        if (m_blocks[blockCount] != null)
-                            m_blocks[blockCount].MoveUp();
+                        if (m_blocks[i] != null)
+                            m_blocks[i].MoveUp();
                     }
 
                     // Counts 5, 4 and 3 give blue in columns 6 to 8, which stacks a blue column
@@ -157,10 +157,10 @@ namespace JungleJam
         public void ManageBlocks(GameTime gameTime)
         {
             // Runs in reverse so the loop stays in bounds if a block's update shortens the list.
-            for (int blockCount = m_blocks.Count - 1; blockCount >= 0; blockCount--)
+            for (int i = m_blocks.Count - 1; i >= 0; i--)
             {
-                if (m_blocks[blockCount] != null)
-                    m_blocks[blockCount].Update(gameTime);
+                if (m_blocks[i] != null)
+                    m_blocks[i].Update(gameTime);
             }
         }
 
@@ -174,30 +174,30 @@ namespace JungleJam
             {
                 for (int column = startColumn; column < endColumn; column++)
                 {
-                    Block temp = null;
+                    Block newBlock = null;
                     if (column >= 6 && column <= 8)
                     {
-                        temp = new Block(Block.BlockColor.Blue, column, row, 15, 12, m_blocks);
+                        newBlock = new Block(Block.BlockColor.Blue, column, row, 15, 12, m_blocks);
                     }
                     else 
                     {
                         switch (m_rand.Next(3))
                         {
                             case 0:
-                                temp = new Block(Block.BlockColor.Pink, column, row, 15, 12, m_blocks);
+                                newBlock = new Block(Block.BlockColor.Pink, column, row, 15, 12, m_blocks);
                                 break;
                             case 1:
-                                temp = new Block(Block.BlockColor.Turq, column, row, 15, 12, m_blocks);
+                                newBlock = new Block(Block.BlockColor.Turq, column, row, 15, 12, m_blocks);
                                 break;
                             case 2:
-                                temp = new Block(Block.BlockColor.Red, column, row, 15, 12, m_blocks);
+                                newBlock = new Block(Block.BlockColor.Red, column, row, 15, 12, m_blocks);
                                 break;
                         }
                     }
 
                     // The flat index is row * 15 + column; for example row 11, column 7 gives 172.
                     // Rows must lie in 0 to 11.
-                    m_blocks[(row * 15 + column)] = temp;
+                    m_blocks[(row * 15 + column)] = newBlock;
                 }
             }
         }
@@ -208,26 +208,24 @@ namespace JungleJam
             {
                 for (int column = startColumn; column < endColumn; column++)
                 {
-                    int randomInt = m_rand.Next(3);
+                    Block newBlock = null;
 
-                    Block temp = null;
-
-                    switch(randomInt)
+                    switch(m_rand.Next(3))
                     {
                         case 0:
-                            temp = new Block(Block.BlockColor.Pink, column, row, 15, 12, m_blocks);
+                            newBlock = new Block(Block.BlockColor.Pink, column, row, 15, 12, m_blocks);
                             break;
                         case 1:
-                            temp = new Block(Block.BlockColor.Turq, column, row, 15, 12, m_blocks);
+                            newBlock = new Block(Block.BlockColor.Turq, column, row, 15, 12, m_blocks);
                             break;
                         case 2:
-                            temp = new Block(Block.BlockColor.Red, column, row, 15, 12, m_blocks);
+                            newBlock = new Block(Block.BlockColor.Red, column, row, 15, 12, m_blocks);
                             break;
                     }
 
-                    // Next(3) only returns 0 to 2, so every case assigns a block and temp is never
-                    // left null.
-                    m_blocks[(row * 15 + column)] = temp;
+                    // Next(3) only returns 0 to 2, so every case assigns a block and newBlock is
+                    // never left null.
+                    m_blocks[(row * 15 + column)] = newBlock;
                 }
             }
         }
@@ -258,13 +256,13 @@ namespace JungleJam
 
         private void DrawBlocks(SpriteBatch spriteBatch)
         {
-            for (int blockCount = 0; blockCount < m_blocks.Count; blockCount++)
+            for (int i = 0; i < m_blocks.Count; i++)
             {
-                if (m_blocks[blockCount] == null)
+                if (m_blocks[i] == null)
                     continue;
 
-                if (m_blocks[blockCount] != null)
-                    m_blocks[blockCount].Draw(spriteBatch, new Vector2(23, -4), Color.White);
+                if (m_blocks[i] != null)
+                    m_blocks[i].Draw(spriteBatch, new Vector2(23, -4), Color.White);
             }
         }
 

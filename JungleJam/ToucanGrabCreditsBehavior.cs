@@ -7,7 +7,7 @@ namespace JungleJam
 {
     /// <summary>
     /// Sends the toucan in from the left edge to a fixed grab point, then flies it off past the
-    /// right edge holding sign 2.
+    /// right edge holding the Credits sign.
     /// </summary>
     public class ToucanGrabCreditsBehavior : Behavior
     {
@@ -42,7 +42,7 @@ namespace JungleJam
                 {
                     m_grabState = GrabStates.FlyingOff;
                     m_target = new Vector2(1400, rand.Next(80, 640));
-                    m_myToucan.GrabbedSign(2);
+                    m_myToucan.GrabbedSign((int)InfoScreenMenuEntries.Credits);
                     m_myToucan.m_rotation = 0;
                 }
             }

@@ -44,7 +44,7 @@ namespace JungleJam
                     m_target = new Vector2(1400, rand.Next(80, 640));
                     // The grab happens once, on the frame it arrives, and straight after that it
                     // aims off-screen at x 1400.
-                    m_myToucan.GrabbedSign(0);
+                    m_myToucan.GrabbedSign((int)InfoScreenMenuEntries.Instructions);
                     m_myToucan.m_rotation = 0;
                 }
             }

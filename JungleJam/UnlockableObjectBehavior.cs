@@ -16,7 +16,7 @@ namespace JungleJam
     /// </summary>
     public class UnlockableObjectBehavior : Behavior
     {
-        private enum BananaState
+        private enum ObjectState
         {
             ScaleUp,
             Flyoff,
@@ -27,7 +27,7 @@ namespace JungleJam
         private bool m_scaleDown;
         private Vector2 m_finTarget = Vector2.Zero;
         private Vector2 m_finScale = Vector2.One;
-        private BananaState m_currState = BananaState.ScaleUp;
+        private ObjectState m_currState = ObjectState.ScaleUp;
 
         public UnlockableObjectBehavior(UnlockableObject obj, Vector2 finalTarget) :
             base(obj)
@@ -48,7 +48,7 @@ namespace JungleJam
         public override void Execute(GameTime gameTime)
         {
             base.Execute(gameTime);
-            if (m_currState == BananaState.ScaleUp)
+            if (m_currState == ObjectState.ScaleUp)
             {
                 m_myObject.m_drawString = true;
                 // Grows by 0.004 per update; going from scale 1 to 1.2 takes 50 updates. Only X is
@@ -56,10 +56,10 @@ namespace JungleJam
                 m_myObject.SetScale(m_myObject.GetScale() + new Vector2(0.004f));
                 if (m_myObject.GetScale().X >= m_finScale.X)
                 {
-                    m_currState = BananaState.Flyoff;
+                    m_currState = ObjectState.Flyoff;
                 }
             }
-            if (m_currState == BananaState.Flyoff)
+            if (m_currState == ObjectState.Flyoff)
             {
                 m_myObject.m_drawString = false;
                 // Shrinks by 0.03 per update and has no lower limit, so a long flight can make the
@@ -71,7 +71,7 @@ namespace JungleJam
                 // Finish is called once, because the state leaves Flyoff in the same step.
                 if (Movement.IsAtTarget(m_myObject.m_position, m_finTarget, 15))
                 {
-                    m_currState = BananaState.None;
+                    m_currState = ObjectState.None;
                     m_myObject.m_drawTexture = false;
                     m_myObject.Finish();
                 }

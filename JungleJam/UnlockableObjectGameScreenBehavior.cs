@@ -34,10 +34,10 @@ namespace JungleJam
         private UnlockableObject m_blackOut = new UnlockableObject(Sprite.Copy(MonkeyTextures.m_blackOutTexture), new Vector2(1072f, 570.5f), new Vector2(1.5f));
         private UnlockableObject m_inverse = new UnlockableObject(Sprite.Copy(MonkeyTextures.m_inverseTexture), new Vector2(1072f, 620.5f), new Vector2(1.5f));
 
-        public UnlockableObjectGameScreenBehavior(GameScreen gameScreen, UnlockableTypes obj)
+        public UnlockableObjectGameScreenBehavior(GameScreen gameScreen, UnlockableTypes type)
         {
             m_gameScreen = gameScreen;
-            m_currType = obj;
+            m_currType = type;
 
             m_pink.m_objGone += new ObjectGone(m_pink_m_objGone);
             m_turq.m_objGone += new ObjectGone(m_turq_m_objGone);
@@ -151,8 +151,8 @@ namespace JungleJam
         {
             base.Execute(gameTime);
 
-            // All objects are updated every frame; hidden ones that were never started are
-            // expected to do nothing.
+            // All objects are updated every frame; hidden ones that were never started run their
+            // NullBehavior, which does nothing.
             m_pink.Update(gameTime);
             m_turq.Update(gameTime);
             m_green.Update(gameTime);

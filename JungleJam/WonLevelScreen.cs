@@ -14,7 +14,7 @@ namespace JungleJam
 {
     /// <summary>
     /// Overlay shown after a level is won; "Next" moves on or into story screens, "Menu" returns to
-    /// the main menu, and both save the progress.
+    /// the main menu, and both save the progress outside trial mode (but for "Next" after level 30).
     /// </summary>
     public class WonLevelScreen : MenuScreen
     {
@@ -201,7 +201,7 @@ namespace JungleJam
             base.Update(gameTime);
             cam.UpdateCamera(gameTime);
 
-            Oscilate(gameTime);
+            Oscillate(gameTime);
 
      
 
@@ -214,7 +214,7 @@ namespace JungleJam
 
         }
 
-        private void Oscilate(GameTime gameTime)
+        private void Oscillate(GameTime gameTime)
         {
             // The selected entry's scale pulses between 0.91 and 1.09.
             m_selectedScale = new Vector2(1.0f + (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds) * 0.09f);

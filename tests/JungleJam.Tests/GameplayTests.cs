@@ -401,7 +401,7 @@ namespace JungleJam.Tests
             Assert.Equal(100 + 1000 + 750, GameHost.Run(() => GameManager.data.score));
             Assert.Equal(1, GameHost.Run(() => GameManager.data.bombs));
             // The bombs banana, the last, has gone for good and does not fly again.
-            object bombsBanana = GameHost.Run(() => Get(Current, "m_bombsEarned"));
+            object bombsBanana = GameHost.Run(() => Get(Current, "m_bombsBanana"));
             Assert.Equal("None", GameHost.Run(() => Get(Get(bombsBanana, "currBehavior"), "m_currState").ToString()));
 
             // Next starts level 2.
