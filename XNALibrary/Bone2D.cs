@@ -53,7 +53,7 @@ namespace XNALibrary
 
         public void Draw(PrimitiveBatch batch, Vector2 skeletonOffset)
         {
-            // a bone matrix area contains which bone the child bone is attached to
+            // The child's position is the translation of its absolute matrix.
             Vector2 childPos = new Vector2(absolute.Translation.X, absolute.Translation.Y);
             // Requires a parent, so this only draws non-root bones.
             Vector2 parentPos = new Vector2(parent.absolute.Translation.X, parent.absolute.Translation.Y);

@@ -41,20 +41,19 @@ namespace XNALibrary
         // allows for the dynamical data insertion
         public void ConnectBone(string valueKey, Bone2D value)
         {
-            ConnectedBone cBone = new ConnectedBone(value);
-            connectedValues.Add(valueKey, cBone);
+            connectedValues.Add(valueKey, new ConnectedBone(value));
         }
 
         // calls Interpolate
-        public override void Update(GameTime elapsedTime)
+        public override void Update(GameTime gameTime)
         {
             // apply speed
-            TimeSpan actualSpeed = TimeSpan.FromSeconds(elapsedTime.ElapsedGameTime.TotalSeconds * speed);
-            // actualSpeed is computed before this check, but nothing advances while disabled.
+            TimeSpan scaledElapsed = TimeSpan.FromSeconds(gameTime.ElapsedGameTime.TotalSeconds * speed);
+            // scaledElapsed is computed before this check, but nothing advances while disabled.
             if (!enabled) return;
-            UpdateLoop(elapsedTime);
+            UpdateLoop(gameTime);
             if (currState == States.playing)
-                positionInTime += actualSpeed;
+                positionInTime += scaledElapsed;
             // Events fire before rotations are applied for the same position.
             FireEvent((float)positionInTime.TotalSeconds);
             InterpolateRotation((float)positionInTime.TotalSeconds);
@@ -81,11 +80,11 @@ namespace XNALibrary
         }
 
         // adds any number of keyframes in the param array to a bone connected to the Bone2DStoryBoard
-        public void AddRotationKey(string spriteKey, params Keyframe[] keys)
+        public void AddRotationKey(string valueKey, params Keyframe[] keys)
         {
             for (int i = 0; i < keys.Length; i++)
             {
-                (connectedValues[spriteKey] as ConnectedBone).rotationKeys.Add(keys[i]);
+                (connectedValues[valueKey] as ConnectedBone).rotationKeys.Add(keys[i]);
                 // Each added key is checked as a candidate for the end of the timeline.
                 FindFinalKey(keys[i]);
             }
@@ -96,8 +95,7 @@ namespace XNALibrary
         {
             foreach (ConnectedBone connectedBone in connectedValues.Values)
             {
-                float percent;
-                percent = FindPercent(connectedBone.rotationKeys);
+                float percent = FindPercent(connectedBone.rotationKeys);
                 // A bone with no surrounding key pair keeps its current rotation untouched.
                 if (currKey == null || nextKey == null)
                 {

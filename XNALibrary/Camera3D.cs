@@ -258,10 +258,9 @@ namespace XNALibrary
             {
                 //freelook.  Camera can move anywhere
                 case CameraMode.free :
-                    //normalize matrix
+                    // Normalize works on a copy of the Forward, Up and Right row vectors, so these
+                    // calls leave the matrix as it was.
                     cameraRotation.Forward.Normalize();
-                    // Normalize works on a copy of the Up and Right row vectors, so these calls
-                    // leave the matrix as it was.
                     cameraRotation.Up.Normalize();
                     cameraRotation.Right.Normalize();
                     //create rotation matrix by axis and angle: pitch, then yaw about the world up
@@ -319,8 +318,7 @@ namespace XNALibrary
                     cameraRotation = Matrix.CreateFromAxisAngle(cameraRotation.Forward, roll);
 
                     //lock target to chased object
-                    Vector3 temp = Vector3.Transform(targetOffset, chasedObjectsWorld);
-                    desiredTarget = temp;
+                    desiredTarget = Vector3.Transform(targetOffset, chasedObjectsWorld);
 
                     //offset the target by yaw and pitch
                     target = desiredTarget;

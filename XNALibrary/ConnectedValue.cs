@@ -13,10 +13,10 @@ namespace XNALibrary
     {
         public List<Keyframe> floats = new List<Keyframe>();
         public List<Keyframe> vector2s = new List<Keyframe>();
-        public object connectedType;
+        public object value;
         public ConnectedValue(Object connectThis)
         {
-            connectedType = connectThis;
+            value = connectThis;
         }
     }
 }

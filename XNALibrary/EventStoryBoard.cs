@@ -64,7 +64,7 @@ namespace XNALibrary
             currState = States.playing;
         }
 
-        public void Update(GameTime elapsedTime)
+        public void Update(GameTime gameTime)
         {
             if (!enabled) return;
             // The handler receives the position from before this frame's advance.
@@ -73,7 +73,7 @@ namespace XNALibrary
             {
                 // Recorded only while playing, so a stopped board keeps its last step.
                 prevPositionInTime = positionInTime;
-                positionInTime += elapsedTime.ElapsedGameTime;
+                positionInTime += gameTime.ElapsedGameTime;
             }
             foreach (Keyframe key in eventKeys)
             {

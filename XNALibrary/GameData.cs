@@ -10,7 +10,8 @@ namespace XNALibrary
         public int score = 0;
         public int bombs = 0;
         /// <summary>
-        /// Starts at 500; its use is not shown here.
+        /// Bomb odds: GameScreen makes a new block a bomb when Random.Next(bombRatio) <= 1, so lower
+        /// is more often. Levels set it from 400 down to 100.
         /// </summary>
         public int bombRatio = 500;
         public bool pinkEnabled = false;

@@ -17,7 +17,7 @@ namespace XNALibrary
         /// <param name="view">The view matrix to use</param>
         /// <param name="projection">The projection matrix to use</param>
         /// <param name="color">The color the lines should be</param>
-        /// <param name="pos">This is the starting position for the grid</param>
+        /// <param name="pos">The centre of the grid</param>
         /// <param name="spacing">The amount of space between the lines</param>
         /// <param name="numRow">This number time the space will equal the length of each of the rows</param>
         /// <param name="numCol">This number times the space will equal the length of each of the columns</param>
@@ -25,21 +25,21 @@ namespace XNALibrary
             Matrix projection, Color color, Vector3 pos, float spacing,
             int numRow, int numCol)
         {
-            float halfDistance;
+            float halfRowLength;
             float x;
-            float y;
+            float halfColLength;
             float z;
             float distance;
             // Draws numRow+1 lines running along Z, each numCol*spacing long, stepped along X.
-            for (int i = 0; i <= numRow; i++)//these are the first row
+            for (int i = 0; i <= numRow; i++)
             {
-                halfDistance = ((numRow * spacing) / 2);
+                halfRowLength = ((numRow * spacing) / 2);
                 distance = numCol * spacing;
-                // For example, pos.X 0, spacing 2 and numRow 4 give halfDistance 4, so the first
+                // For example, pos.X 0, spacing 2 and numRow 4 give halfRowLength 4, so the first
                 // line sits at x -4 and the i=2 line at x 0.
-                x = pos.X + (i * spacing) - halfDistance;
-                y = ((numCol * spacing) / 2);
-                z = pos.Z - y;
+                x = pos.X + (i * spacing) - halfRowLength;
+                halfColLength = ((numCol * spacing) / 2);
+                z = pos.Z - halfColLength;
 
                 // Y is fixed at 0, so pos.Y is ignored and the grid always lies in the XZ plane.
                 Vector3 lineStart = new Vector3(x, 0, z);
@@ -48,13 +48,13 @@ namespace XNALibrary
             }
             // Draws numCol+1 lines running along X, each numRow*spacing long, starting at pos.X
             // minus half the row length.
-            for (int j = 0; j <= numCol; j++)//these will be the columns
+            for (int j = 0; j <= numCol; j++)
             {
-                halfDistance = ((numRow * spacing) / 2);
-                x = pos.X - halfDistance;
-                y = ((numCol * spacing) / 2);
+                halfRowLength = ((numRow * spacing) / 2);
+                x = pos.X - halfRowLength;
+                halfColLength = ((numCol * spacing) / 2);
                 distance = numRow * spacing;
-                z = pos.Z + (j * spacing) - y;
+                z = pos.Z + (j * spacing) - halfColLength;
 
                 Vector3 lineStart = new Vector3(x, 0, z);
                 Vector3 lineEnd = new Vector3(x + distance, 0, z);
@@ -70,7 +70,7 @@ namespace XNALibrary
         /// <param name="view">The view matrix to use</param>
         /// <param name="projection">The projection matrix to use</param>
         /// <param name="color">The color the lines should be</param>
-        /// <param name="pos">This is the starting position for the grid</param>
+        /// <param name="pos">The centre of the grid</param>
         /// <param name="spacing">The amount of space between the lines</param>
         /// <param name="numRow">This number time the space will equal the length of each of the rows</param>
         /// <param name="numCol">This number times the space will equal the length of each of the columns</param>
@@ -78,32 +78,32 @@ namespace XNALibrary
             Matrix projection, Color color, Vector2 pos, float spacing,
             int numRow, int numCol)
         {
-            float x, y;
-            float halfDistance;
+            float x, halfColLength;
+            float halfRowLength;
             float distance;
             // Same layout as Draw, mapped onto the XY plane, with pos.Y playing the role of Z.
-            for (int i = 0; i <= numRow; i++)//these are the first row
+            for (int i = 0; i <= numRow; i++)
             {
-                halfDistance = ((numRow * spacing) / 2);
+                halfRowLength = ((numRow * spacing) / 2);
                 distance = numCol * spacing;
-                x = pos.X + (i * spacing) - halfDistance;
-                y = ((numCol * spacing) / 2);
-                float y1 = pos.Y - y;
-                Vector2 lineStart = new Vector2(x, y1);
-                Vector2 lineEnd = new Vector2(x, y1 + distance);
+                x = pos.X + (i * spacing) - halfRowLength;
+                halfColLength = ((numCol * spacing) / 2);
+                float y = pos.Y - halfColLength;
+                Vector2 lineStart = new Vector2(x, y);
+                Vector2 lineEnd = new Vector2(x, y + distance);
                 Line.Draw2D(primBatch, view, projection, lineStart, lineEnd, color);
             }
-            for (int j = 0; j <= numCol; j++)//these will be the columns
+            for (int j = 0; j <= numCol; j++)
             {
-                halfDistance = ((numRow * spacing) / 2);
-                x = pos.X - halfDistance;
-                y = ((numCol * spacing) / 2);
+                halfRowLength = ((numRow * spacing) / 2);
+                x = pos.X - halfRowLength;
+                halfColLength = ((numCol * spacing) / 2);
                 distance = numRow * spacing;
                 // For example, pos.Y 10, spacing 1 and numCol 4 place these lines at y 8 through
                 // 12.
-                float y1 = pos.Y + (j * spacing) - y;
-                Vector2 lineStart = new Vector2(x, y1);
-                Vector2 lineEnd = new Vector2(x + distance, y1);
+                float y = pos.Y + (j * spacing) - halfColLength;
+                Vector2 lineStart = new Vector2(x, y);
+                Vector2 lineEnd = new Vector2(x + distance, y);
                 Line.Draw2D(primBatch, view, projection, lineStart, lineEnd, color);
             }
         }

@@ -23,8 +23,7 @@ namespace XNALibrary
             //make the high score list
             for (int i = 0; i < count; i++)
             {
-                HighScore hs = new HighScore(0, "---");
-                highScores.Add(hs);
+                highScores.Add(new HighScore(0, "---"));
             }
         }
 

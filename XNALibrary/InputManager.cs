@@ -48,20 +48,20 @@ namespace XNALibrary
             gamePads = new GamePadState[4];
             prevGamePads = new GamePadState[4];
 
-            prevGamePads[0] = GamePad.GetState((PlayerIndex)0);
-            prevGamePads[1] = GamePad.GetState((PlayerIndex)1);
-            prevGamePads[2] = GamePad.GetState((PlayerIndex)2);
-            prevGamePads[3] = GamePad.GetState((PlayerIndex)3);
+            prevGamePads[0] = GamePad.GetState(PlayerIndex.One);
+            prevGamePads[1] = GamePad.GetState(PlayerIndex.Two);
+            prevGamePads[2] = GamePad.GetState(PlayerIndex.Three);
+            prevGamePads[3] = GamePad.GetState(PlayerIndex.Four);
 
             // Constructs a new keyboard
             keyboardState = new KeyboardState[4];
             prevKeyboardState = new KeyboardState[4];
 
             // Keyboard status
-            prevKeyboardState[0] = Keyboard.GetState((PlayerIndex)0);
-            prevKeyboardState[1] = Keyboard.GetState((PlayerIndex)1);
-            prevKeyboardState[2] = Keyboard.GetState((PlayerIndex)2);
-            prevKeyboardState[3] = Keyboard.GetState((PlayerIndex)3);
+            prevKeyboardState[0] = Keyboard.GetState(PlayerIndex.One);
+            prevKeyboardState[1] = Keyboard.GetState(PlayerIndex.Two);
+            prevKeyboardState[2] = Keyboard.GetState(PlayerIndex.Three);
+            prevKeyboardState[3] = Keyboard.GetState(PlayerIndex.Four);
         }
 
         /// <summary>
@@ -77,10 +77,10 @@ namespace XNALibrary
             prevKeyboardState[2] = keyboardState[2];
             prevKeyboardState[3] = keyboardState[3];
 
-            keyboardState[0] = Keyboard.GetState((PlayerIndex)0);
-            keyboardState[1] = Keyboard.GetState((PlayerIndex)1);
-            keyboardState[2] = Keyboard.GetState((PlayerIndex)2);
-            keyboardState[3] = Keyboard.GetState((PlayerIndex)3);
+            keyboardState[0] = Keyboard.GetState(PlayerIndex.One);
+            keyboardState[1] = Keyboard.GetState(PlayerIndex.Two);
+            keyboardState[2] = Keyboard.GetState(PlayerIndex.Three);
+            keyboardState[3] = Keyboard.GetState(PlayerIndex.Four);
 
             // Controllers use the same shift-then-poll order as the keyboards.
             prevGamePads[0] = gamePads[0];
@@ -88,10 +88,10 @@ namespace XNALibrary
             prevGamePads[2] = gamePads[2];
             prevGamePads[3] = gamePads[3];
 
-            gamePads[0] = GamePad.GetState((PlayerIndex)0);
-            gamePads[1] = GamePad.GetState((PlayerIndex)1);
-            gamePads[2] = GamePad.GetState((PlayerIndex)2);
-            gamePads[3] = GamePad.GetState((PlayerIndex)3);
+            gamePads[0] = GamePad.GetState(PlayerIndex.One);
+            gamePads[1] = GamePad.GetState(PlayerIndex.Two);
+            gamePads[2] = GamePad.GetState(PlayerIndex.Three);
+            gamePads[3] = GamePad.GetState(PlayerIndex.Four);
 
             // Update touch states
             touches = TouchPanel.GetState();
@@ -660,7 +660,7 @@ namespace XNALibrary
         public bool IsKeyDown(Keys key)
         {
             // Overloads without an index always read player one's keyboard.
-            return IsKeyDown((PlayerIndex)0, key);
+            return IsKeyDown(PlayerIndex.One, key);
         }
 
         /// <summary>
@@ -679,7 +679,7 @@ namespace XNALibrary
         /// </summary>
         public bool IsHoldingKey(Keys key)
         {
-            return IsHoldingKey((PlayerIndex)0, key);
+            return IsHoldingKey(PlayerIndex.One, key);
         }
 
         /// <summary>
@@ -701,7 +701,7 @@ namespace XNALibrary
         /// </summary>
         public bool KeyPressed(Keys key)
         {
-            return KeyPressed((PlayerIndex)0, key);
+            return KeyPressed(PlayerIndex.One, key);
         }
 
         /// <summary>
@@ -722,7 +722,7 @@ namespace XNALibrary
         /// </summary>
         public bool KeyReleased(Keys key)
         {
-            return KeyReleased((PlayerIndex)0, key);
+            return KeyReleased(PlayerIndex.One, key);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace XNALibrary
         /// A default GameTime starts at zero, so the loading animation's total time counts from
         /// zero.
         /// </summary>
-        GameTime loadStartTime = new GameTime();
+        GameTime loadingClock = new GameTime();
 
         public delegate void FinishedLoadingHandler(object sender, EventArgs e);
         public event FinishedLoadingHandler FinishedLoading;
@@ -118,8 +118,8 @@ namespace XNALibrary
             // ticks gives 33 milliseconds.
             TimeSpan elapsed = TimeSpan.FromTicks((ticksDiff * TimeSpan.TicksPerSecond) / System.Diagnostics.Stopwatch.Frequency);
             // Total time adds up every slice since the first load.
-            loadStartTime.TotalGameTime += elapsed;
-            return new GameTime(loadStartTime.TotalGameTime, elapsed);
+            loadingClock.TotalGameTime += elapsed;
+            return new GameTime(loadingClock.TotalGameTime, elapsed);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace XNALibrary
         public List<MenuEntry> menuEntries;
         public int selectedEntry;
         /// <summary>
-        /// Separate from selectedEntry and never changed here.
+        /// Separate from selectedEntry; nothing reads or writes it.
         /// </summary>
         public int selection;
         public MenuScreen(ScreenManager screenMan) : base(screenMan)

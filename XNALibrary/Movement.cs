@@ -18,8 +18,7 @@ namespace XNALibrary
             float dy = objectPos.Y - targetPos.Y;
 
             //return the arctan of the distances
-            float dir = (float)Math.Atan2(dy, dx);
-            return dir;
+            return (float)Math.Atan2(dy, dx);
         }
 
         public static Vector2 DirToVector(float dir)
@@ -67,8 +66,7 @@ namespace XNALibrary
         public static Vector2 MoveTarget(Vector2 pos, Vector2 target, float speed)
         {
             dir = FaceTarget(pos, target);
-            Vector2 vel = MoveDirection(dir, speed);
-            pos += vel;
+            pos += MoveDirection(dir, speed);
             return pos;
         }
         public static bool IsAtTarget(Vector2 pos, Vector2 target, float speed)
@@ -83,26 +81,25 @@ namespace XNALibrary
                 return true;
         }
         /// <summary>
-        /// Builds a rotation whose rows are x, then k, then y. The translation row stays zero, so
-        /// the result is orientation only.
+        /// Builds a rotation whose rows are right, then upAxis, then backward. The translation row
+        /// stays zero, so the result is orientation only.
         /// </summary>
         public static Matrix FaceTarget3D(Vector3 pos, Vector3 target, Vector3 up)
         {
-            Vector3 z = pos - target;
-            // If pos - target is parallel to up, x is zero and its normalization fails.
-            Vector3 x = Vector3.Cross(up, z);
+            Vector3 away = pos - target;
+            // If pos - target is parallel to up, right is zero and its normalization fails.
+            Vector3 right = Vector3.Cross(up, away);
 
-            Vector3.Normalize(ref x, out x);
-            Vector3 y = Vector3.Cross(x, up);
-            Vector3.Normalize(ref y, out y);
+            Vector3.Normalize(ref right, out right);
+            Vector3 backward = Vector3.Cross(right, up);
+            Vector3.Normalize(ref backward, out backward);
 
-            Vector3 k = Vector3.Cross(y, x);
+            Vector3 upAxis = Vector3.Cross(backward, right);
 
-            Matrix matrix = new Matrix(x.X, x.Y, x.Z, 0f,
-                                       k.X, k.Y, k.Z, 0f,
-                                       y.X, y.Y, y.Z, 0f,
-                                       0f, 0f, 0f, 1f);
-            return matrix;
+            return new Matrix(right.X, right.Y, right.Z, 0f,
+                              upAxis.X, upAxis.Y, upAxis.Z, 0f,
+                              backward.X, backward.Y, backward.Z, 0f,
+                              0f, 0f, 0f, 1f);
         }
         public static Vector3 MoveTarget3D(Vector3 pos, Vector3 target, float speed)
         {

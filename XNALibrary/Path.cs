@@ -9,7 +9,7 @@ namespace XNALibrary
     public class Path
     {
         #region Properties
-        private List<Vector2> waypoints = new List<Vector2>(); // private list array vector
+        private List<Vector2> waypoints = new List<Vector2>();
         private int currWaypoint = 0;
         public Vector2 CurrWaypoint
         {

@@ -52,11 +52,11 @@ namespace XNALibrary
         {
             // Returns the first gamer whose PlayerIndex matches, and null if the player is not
             // signed in.
-            foreach (SignedInGamer i in Gamer.SignedInGamers)
+            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
             {
-                if (i.PlayerIndex == index)
+                if (gamer.PlayerIndex == index)
                 {
-                    return i;
+                    return gamer;
                 }
             }
             return null;
@@ -67,9 +67,9 @@ namespace XNALibrary
         /// </summary>
         public bool IsSignedIn()
         {
-            foreach (SignedInGamer i in Gamer.SignedInGamers)
+            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
             {
-                if (i.PlayerIndex == index)
+                if (gamer.PlayerIndex == index)
                 {
                     return true;
                 }
@@ -79,12 +79,12 @@ namespace XNALibrary
 
         public bool IsSignedInToLive()
         {
-            foreach (SignedInGamer i in Gamer.SignedInGamers)
+            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
             {
-                if (i.PlayerIndex == index)
+                if (gamer.PlayerIndex == index)
                 {
                     // A player who is signed in only locally returns false.
-                    return i.IsSignedInToLive;
+                    return gamer.IsSignedInToLive;
                 }
             }
             return false;
@@ -92,13 +92,13 @@ namespace XNALibrary
 
         public bool IsAllowedOnlineSessions()
         {
-            foreach (SignedInGamer i in Gamer.SignedInGamers)
+            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
             {
-                if (i.PlayerIndex == index)
+                if (gamer.PlayerIndex == index)
                 {
                     // Not being signed in and lacking the privilege both give false, so the result
                     // cannot tell the two apart.
-                    if (i.Privileges.AllowOnlineSessions)
+                    if (gamer.Privileges.AllowOnlineSessions)
                     {
                         return true;
                     }
@@ -110,12 +110,12 @@ namespace XNALibrary
 
         public bool IsAbleToPurchaseContent()
         {
-            foreach (SignedInGamer i in Gamer.SignedInGamers)
+            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
             {
-                if (i.PlayerIndex == index)
+                if (gamer.PlayerIndex == index)
                 {
                     // A missing sign-in and a denied purchase privilege both return false.
-                    if (i.Privileges.AllowPurchaseContent)
+                    if (gamer.Privileges.AllowPurchaseContent)
                     {
                         return true;
                     }

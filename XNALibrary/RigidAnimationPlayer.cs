@@ -29,7 +29,7 @@ namespace XNALibrary
         /// </exception>
         public RigidAnimationPlayer(int count)
         {
-            // Written as !(count > 0), so zero and negative counts are both rejected.
+            // Zero and negative counts are both rejected.
             if (!(count > 0))
             {
                 throw new Exception("Bad arguments to model animation player");
@@ -45,10 +45,7 @@ namespace XNALibrary
         {
             for (int i = 0; i < boneTransforms.Length; i++)
             {
-                // Uses ref locals, which need a newer C# compiler than XNA's own, to write into
-                // the array slot in place.
-                ref Matrix tran = ref boneTransforms[i];
-                tran = Matrix.Identity;
+                boneTransforms[i] = Matrix.Identity;
             }
         }
 
@@ -62,8 +59,7 @@ namespace XNALibrary
         protected override void SetKeyframe(ModelKeyframe keyframe)
         {
             // A bone index outside 0..count-1 throws IndexOutOfRangeException.
-            ref Matrix transform = ref boneTransforms[keyframe.Bone];
-            transform = keyframe.Transform;
+            boneTransforms[keyframe.Bone] = keyframe.Transform;
         }
 
         /// <summary>

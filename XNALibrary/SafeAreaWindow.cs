@@ -36,11 +36,11 @@ namespace XNALibrary
         
         public void Draw(SpriteBatch spriteBatch, Color color)
         {
-            leftBorder.Draw(spriteBatch, new Vector2((float)GameManager.screens.safeArea.Left, GameManager.screens.screenCenter.Y), color);
+            leftBorder.Draw(spriteBatch, new Vector2(GameManager.screens.safeArea.Left, GameManager.screens.screenCenter.Y), color);
             // Rectangle.Right and Bottom lie one past the last pixel inside the area. The
             // half-pixel offset pulls those two lines back toward it.
             rightBorder.Draw(spriteBatch, new Vector2(GameManager.screens.safeArea.Right - 0.5f, GameManager.screens.screenCenter.Y), color);
-            topBorder.Draw(spriteBatch, new Vector2(GameManager.screens.screenCenter.X, (float)GameManager.screens.safeArea.Top), color);
+            topBorder.Draw(spriteBatch, new Vector2(GameManager.screens.screenCenter.X, GameManager.screens.safeArea.Top), color);
             bottomBorder.Draw(spriteBatch, new Vector2(GameManager.screens.screenCenter.X, GameManager.screens.safeArea.Bottom - 0.5f), color);
         }
     }

@@ -149,15 +149,15 @@ namespace XNALibrary
 
 
         /// <summary>
-        /// Allows game to run logic such as updating world physics or
-        /// values. Called when the active game screen is swapped.
+        /// Loads the screen's content. Called by ScreenManager.LoadContent for autoLoad screens and
+        /// by LoadScreen.
         /// </summary>
         public virtual void LoadContent() { }
         public virtual void LoadContent(ContentManager content) { }
 
         /// <summary>
         /// Allows game to release all textures and content it created
-        /// Called before swapping screens.
+        /// Called by ScreenManager.UnloadScreens and UnloadScreen.
         /// </summary>
         public virtual void UnloadContent() { }
         public virtual void UnloadContent(ContentManager content) { }
@@ -318,15 +318,14 @@ namespace XNALibrary
         /// </summary>
         public virtual void Reset()
         {
-            // Replaces this screen in the manager with itself under the same name, which makes it
-            // go through its setup again.
+            // Removes this screen and adds it back under the same name: autoLoad becomes true and the
+            // screen moves to the end of the update and draw order. Overrides reset their own state.
             GameManager.screens.ReplaceScreen(myName, myName, this);
         }
 
         /// <summary>
         /// Set's the transition amount of the screen
-        /// 0 = still transition amount
-        /// -1, 1 = transition
+        /// 0 = fully off, 1 = fully on
         /// </summary>
         /// <param name="pos"></param>
         public void SetTransitionPosition(float pos)

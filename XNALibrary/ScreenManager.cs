@@ -485,19 +485,19 @@ namespace XNALibrary
             //the data that the to screen will need
             if (dataPassed != null)
             {
-                List<object> temp = new List<object>();
+                List<object> data = new List<object>();
                 // The array is copied into a new list, so later changes to the caller's array do
                 // not reach the screen.
                 for (int i = 0; i < dataPassed.Count(); i++)
-                    temp.Add(dataPassed[i]);
-                screens[toScreen].DataPassed = temp;
+                    data.Add(dataPassed[i]);
+                screens[toScreen].DataPassed = data;
             }
 
             // SwapEvent runs after DataPassed is set, so the target screen can read the data it
             // was sent.
             screens[toScreen].SwapEvent();
 
-            //ensures that the to screen will get updated first
+            //puts the overlays and the on-top screen back at the end of the update and draw order
             OrderScreens();
         }
 
@@ -569,10 +569,10 @@ namespace XNALibrary
             Type type = screens[toScreen].GetType();
             // The screen type needs a public constructor that takes a ScreenManager, or
             // CreateInstance throws.
-            Screen temp = (Screen)Activator.CreateInstance(type, this);
+            Screen newScreen = (Screen)Activator.CreateInstance(type, this);
             // The replacement goes through AddScreen's default path, so autoLoad resets to true
             // and its content is not loaded here.
-            ReplaceScreen(toScreen, toScreen, temp);
+            ReplaceScreen(toScreen, toScreen, newScreen);
             
             //Sets all the screens to not be on the top
             for (int i = 0; i < screens.Count; i++)
@@ -596,10 +596,10 @@ namespace XNALibrary
             //the data that the to screen will need
             if (dataPassed != null)
             {
-                List<object> temp2 = new List<object>();
+                List<object> data = new List<object>();
                 for (int i = 0; i < dataPassed.Count(); i++)
-                    temp2.Add(dataPassed[i]);
-                screens[toScreen].DataPassed = temp2;
+                    data.Add(dataPassed[i]);
+                screens[toScreen].DataPassed = data;
             }
 
             screens[toScreen].SwapEvent();

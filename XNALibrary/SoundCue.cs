@@ -119,7 +119,7 @@ namespace XNALibrary
             myCue.SetVariable(name, value);
         }
 
-        // Stops the sound and bool value is apply the sound.
+        // Stops the sound.
         public void Stop(Boolean asAuthored)
         {
             // With asAuthored true the cue ends as its authored settings dictate; with false it is

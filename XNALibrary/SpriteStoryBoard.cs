@@ -34,8 +34,6 @@ namespace XNALibrary
         /// <param name="linkSprite">The sprite to connect under the default key</param>
         public SpriteStoryBoard(Sprite linkSprite)
         {
-            // The event key list is created here because every sprite board needs one before its
-            // first Update, whichever constructor ran.
             eventKeys = new List<Keyframe>();
             // Single-sprite boards register under "Default"; the overloads without a sprite key
             // all look up this key, so they throw if it is absent.
@@ -64,28 +62,27 @@ namespace XNALibrary
         /// <param name="value">The sprite to be connected</param>
         public void ConnectSprite(string valueKey, Sprite value)
         {
-            ConnectedSprite newValue = new ConnectedSprite(value);
             // Add throws if the key is already connected, so a sprite cannot be silently replaced.
-            connectedValues.Add(valueKey, newValue);
+            connectedValues.Add(valueKey, new ConnectedSprite(value));
         }
 
         /// <summary>
         /// Updates the storyboard, and interpolates all sprites
         /// </summary>
-        /// <param name="elapsedTime">The current game time</param>
-        public override void Update(GameTime elapsedTime)
+        /// <param name="gameTime">The current game time</param>
+        public override void Update(GameTime gameTime)
         {
             if (!enabled)
                 return;
 
             // The loop step runs before time advances so that it can act on the previous position
             // first.
-            UpdateLoop(elapsedTime);
+            UpdateLoop(gameTime);
 
             // Time only advances while playing, but the interpolations below still run each
             // enabled frame, so a paused board keeps setting the sprites to the current time.
             if (currState == States.playing)
-                positionInTime += elapsedTime.ElapsedGameTime;
+                positionInTime += gameTime.ElapsedGameTime;
 
             // Events fire before the property updates, so an event handler's changes to a sprite
             // can be overwritten in the same frame.
@@ -136,8 +133,8 @@ namespace XNALibrary
         /// <param name="keys">A group of key objects to be checked</param>
         public void AddOpacityKey(string spriteKey, params Keyframe[] keys)
         {
-            // Each key is also passed to FindFinalKey, so adding opacity keys can extend the
-            // board's end time; color, frame and scale keys skip this step.
+            // Opacity keys are passed to FindFinalKey and color, frame and scale keys are not; this
+            // board's Update never checks finalKey, so none of them ends the board.
             for (int i = 0; i < keys.Length; i++)
             {
                 (connectedValues[spriteKey] as ConnectedSprite).opacityKeys.Add(keys[i]);
@@ -171,7 +168,7 @@ namespace XNALibrary
         #region colorOptions
 
         /// <summary>
-        /// Color keys are not passed to FindFinalKey, so they do not lengthen the board.
+        /// Color keys are not passed to FindFinalKey.
         /// </summary>
         public void AddColorKey(TimeSpan time, Color color)
         {
@@ -213,7 +210,7 @@ namespace XNALibrary
         #region frameOptions
 
         /// <summary>
-        /// Frame keys are not passed to FindFinalKey, so they do not lengthen the board.
+        /// Frame keys are not passed to FindFinalKey.
         /// </summary>
         public void AddFrameKey(TimeSpan time, int frame)
         {
@@ -289,7 +286,7 @@ namespace XNALibrary
         #region scaleOptions
 
         /// <summary>
-        /// Scale keys are not passed to FindFinalKey, so they do not lengthen the board.
+        /// Scale keys are not passed to FindFinalKey.
         /// </summary>
         public void AddScaleKey(TimeSpan time, Vector2 scale)
         {

@@ -17,8 +17,7 @@ namespace XNALibrary
         public Vector3 Seek(Vector3 pos, Vector3 target, float speed)
         {
             // When pos equals target, a zero vector is normalized and the components come out NaN.
-            Vector3 velocity = Vector3.Normalize(target - pos) * speed;
-            return velocity;
+            return Vector3.Normalize(target - pos) * speed;
         }
 
         //Smoothly turns the current velocity to the target velocity
@@ -47,8 +46,7 @@ namespace XNALibrary
         public Vector3 Flee(Vector3 pos, Vector3 target, float speed)
         {
             // Same as Seek with the direction reversed, pointing from target to pos.
-            Vector3 velocity = Vector3.Normalize(pos - target) * speed;
-            return velocity;
+            return Vector3.Normalize(pos - target) * speed;
         }
 
         //Smoothly turns the current velocity to the target velocity
@@ -129,22 +127,21 @@ namespace XNALibrary
         //builds a rotation matrix that faces the target
         public Matrix FaceTarget(Vector3 pos, Vector3 target, Vector3 up)
         {
-            // Rows follow XNA's right, up, backward layout. tUp is the part of pos - target at
-            // right angles to up, and tForward lies along up, so the matrix only turns about up
+            // Rows follow XNA's right, up, backward layout. backward is the part of pos - target at
+            // right angles to up, and upAxis lies along up, so the matrix only turns about up
             // and ignores any height difference.
-            Vector3 forward = pos - target;
+            Vector3 away = pos - target;
             // A target straight along up from pos makes side zero, and the matrix comes out NaN.
-            Vector3 side = Vector3.Cross(up, forward);
+            Vector3 side = Vector3.Cross(up, away);
             Vector3.Normalize(ref side, out side);
-            Vector3 tUp = Vector3.Cross(side, up);
-            Vector3.Normalize(ref tUp, out tUp);
-            Vector3 tForward = Vector3.Cross(tUp, side);
-            Matrix m = new Matrix(
+            Vector3 backward = Vector3.Cross(side, up);
+            Vector3.Normalize(ref backward, out backward);
+            Vector3 upAxis = Vector3.Cross(backward, side);
+            return new Matrix(
                 side.X, side.Y, side.Z, 0,
-                tForward.X, tForward.Y, tForward.Z, 0,
-                tUp.X, tUp.Y, tUp.Z, 0,
+                upAxis.X, upAxis.Y, upAxis.Z, 0,
+                backward.X, backward.Y, backward.Z, 0,
                 0, 0, 0, 1);
-            return m;
         }
 
         //will check if the object is at the target location

@@ -52,13 +52,12 @@ namespace XNALibrary
         /// </summary>
         public List<Keyframe> eventKeys;
         /// <summary>
-        /// This is a dictionary of values, where the keys are a string of the valuekeys created by the user. There is house 
-        /// numbers and strings (hashcodes) for these keys. The values are the ConnectedValue object which is connected to a property
-        /// in another class that is using a bit of the story board.
+        /// This is a dictionary of values, where the keys are the value keys chosen by the user ("Default" for the value given
+        /// to the constructor). Each ConnectedValue holds its key lists and the current value, read back through UpdateValue.
         /// </summary>
         protected Dictionary<string, object> connectedValues = new Dictionary<string, object>();
         /// <summary>
-        /// Bool value to test if the storyboard is listening to input.
+        /// When false, Update does nothing.
         /// </summary>
         public bool enabled = true;
         /// <summary>
@@ -100,8 +99,7 @@ namespace XNALibrary
         {
             // This value is stored under "Default", which the AddVector2Key overloads without a
             // valueKey rely on.
-            ConnectedValue newC = new ConnectedValue(value);
-            connectedValues.Add("Default", newC);
+            connectedValues.Add("Default", new ConnectedValue(value));
             eventKeys = new List<Keyframe>();
         }
 
@@ -112,9 +110,8 @@ namespace XNALibrary
         /// <param name="value">The initial start value of the float</param>
         public void ConnectValue(string valueKey, float value)
         {
-            ConnectedValue newC = new ConnectedValue(value);
             // Dictionary.Add throws if valueKey is already connected.
-            connectedValues.Add(valueKey, newC);
+            connectedValues.Add(valueKey, new ConnectedValue(value));
         }
 
         /// <summary>
@@ -124,8 +121,7 @@ namespace XNALibrary
         /// <param name="value"> The initial start value of the vector2.</param>
         public void ConnectValue(string valueKey, Vector2 value)
         {
-            ConnectedValue newC = new ConnectedValue(value);
-            connectedValues.Add(valueKey, newC);
+            connectedValues.Add(valueKey, new ConnectedValue(value));
         }
 
         /// <summary>
@@ -260,21 +256,21 @@ namespace XNALibrary
         /// <summary>
         /// Calls all the updates for the values the connected to the storyboard
         /// </summary>
-        /// <param name="elapsedTime">Time that the storyboard is moving forward. Usually is game time</param>
-        public virtual void Update(GameTime elapsedTime)
+        /// <param name="gameTime">Time that the storyboard is moving forward. Usually is game time</param>
+        public virtual void Update(GameTime gameTime)
         {
             // speed scales game time. For example, a 16 ms frame at speed 2 moves the storyboard
             // forward 32 ms.
-            TimeSpan ellapsedTime = TimeSpan.FromSeconds(elapsedTime.ElapsedGameTime.TotalSeconds * speed);
+            TimeSpan scaledElapsed = TimeSpan.FromSeconds(gameTime.ElapsedGameTime.TotalSeconds * speed);
             if (!enabled) //checks of the storyboard is enabled
                 return;
             // The loop is checked before time moves forward, so the position can run past loopEnd
             // by one frame before it jumps back to loopStart.
-            UpdateLoop(elapsedTime);
+            UpdateLoop(gameTime);
             
             if (currState == States.playing)
             {
-                positionInTime += ellapsedTime; //adds the storyboards position with the ellapsed game time 
+                positionInTime += scaledElapsed; //adds the storyboards position with the scaled game time 
             }
             // Events are fired before values are interpolated, so handlers see the values from the
             // previous frame.
@@ -349,7 +345,7 @@ namespace XNALibrary
         {
             // Returns the latest interpolated value, a float or a Vector2 depending on which keys
             // were added. A valueKey that is not present throws KeyNotFoundException.
-            return (connectedValues[valueKey] as ConnectedValue).connectedType;
+            return (connectedValues[valueKey] as ConnectedValue).value;
         }
         /// <summary>
         /// Plans and action to happen after a certain amount of time. This is useful if you want a particular
@@ -422,7 +418,7 @@ namespace XNALibrary
                     continue;
                 }
                 // The key values are cast to float, so a float key must hold a float.
-                c.connectedType = MathHelper.Lerp((float)currKey.Value, (float)nextKey.Value, percent);
+                c.value = MathHelper.Lerp((float)currKey.Value, (float)nextKey.Value, percent);
             }
         }
 
@@ -459,16 +455,16 @@ namespace XNALibrary
         /// <summary>
         /// Function to add a key for a vector2 while specifying a valueKey to use
         /// </summary>
-        /// <param name="spriteKey">The specified key to use from the story boards connectedValuesDictionary</param>
+        /// <param name="valueKey">The specified key to use from the story boards connectedValuesDictionary</param>
         /// <param name="keys">The function uses an array of keyframes to transition through this means you can call this function multiple times</param>
-        public void AddVector2Key(string spriteKey, params Keyframe[] keys)
+        public void AddVector2Key(string valueKey, params Keyframe[] keys)
         {
 
 
             // Each key updates finalKey, so the storyboard's stop time includes Vector2 keys too.
             for (int i = 0; i < keys.Length; i++)
             {
-                (connectedValues[spriteKey] as ConnectedValue).vector2s.Add(keys[i]);
+                (connectedValues[valueKey] as ConnectedValue).vector2s.Add(keys[i]);
                 FindFinalKey(keys[i]);
             }
 
@@ -495,7 +491,7 @@ namespace XNALibrary
                 Vector2 next = (Vector2)nextKey.Value;
 
                 // The X and Y parts are interpolated separately with the same fraction.
-                c.connectedType = new Vector2(MathHelper.Lerp(curr.X, next.X, percent),
+                c.value = new Vector2(MathHelper.Lerp(curr.X, next.X, percent),
                 MathHelper.Lerp(curr.Y, next.Y, percent));
             }
 

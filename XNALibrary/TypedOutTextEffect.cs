@@ -35,8 +35,7 @@ namespace XNALibrary
 
         public void AddText(string text, TimeSpan typeOutTime, Vector2 position, Justification just)
         {
-            TypedOutText addTypeOut = new TypedOutText(text, typeOutTime, position, just);
-            elementList.Add(addTypeOut);
+            elementList.Add(new TypedOutText(text, typeOutTime, position, just));
             displayedText.Add("");
         }
 
@@ -53,8 +52,7 @@ namespace XNALibrary
         {
             // Half the measured size, so subtracting it from a point centres the text on that
             // point.
-            Vector2 adjustPosition = font.MeasureString(phrase) / 2;
-            return adjustPosition;
+            return font.MeasureString(phrase) / 2;
         }
 
         //Updates lists based on frame rates
@@ -65,10 +63,10 @@ namespace XNALibrary
 
             if (elementList[posInList].GetType() == posInTime.GetType())
             {
-                TimeSpan tempStore = (TimeSpan) elementList.ElementAt(posInList);
+                TimeSpan pause = (TimeSpan) elementList.ElementAt(posInList);
                 posInTime += gameTime.ElapsedGameTime;
                 // Duration() makes a negative delay wait as long as the positive one.
-                if (posInTime > tempStore.Duration())
+                if (posInTime > pause.Duration())
                 {
                     posInTime = TimeSpan.Zero;
                     // The last element never advances posInList, so a final pause keeps
@@ -82,19 +80,19 @@ namespace XNALibrary
             // with this frame's elapsed time.
             if (elementList[posInList].GetType() == new TypedOutText().GetType())
             {
-                TypedOutText tempStore = (TypedOutText)elementList.ElementAt(posInList);
+                TypedOutText segment = (TypedOutText)elementList.ElementAt(posInList);
                 posInTime += gameTime.ElapsedGameTime;
-                int lengthOfString = tempStore.text.Length;
+                int lengthOfString = segment.text.Length;
                 int displayedTextLength = displayedText[posInList].Length;
                 // For example, "Hello" over 1000 ms gives 200 ms per character. At most one
                 // character is added per Update, so long frames stretch the typing. Empty text
                 // gives an infinite interval and never finishes.
-                float amountOfTimePerChar = (float) (tempStore.time.TotalMilliseconds / lengthOfString);
+                float amountOfTimePerChar = (float) (segment.time.TotalMilliseconds / lengthOfString);
                 if (posInTime.TotalMilliseconds - (displayedTextLength * amountOfTimePerChar) > amountOfTimePerChar)
                 {
-                    if (displayedTextLength < tempStore.text.Length)
+                    if (displayedTextLength < segment.text.Length)
                     {
-                        displayedText[posInList] += tempStore.text.ToCharArray().ElementAt(displayedTextLength);
+                        displayedText[posInList] += segment.text.ToCharArray().ElementAt(displayedTextLength);
                     }
                     else
                     {
@@ -121,27 +119,27 @@ namespace XNALibrary
                 {
                     float justAdjust = 0;
                     Vector2 pos = Vector2.Zero;
-                    TypedOutText tempPrint = (TypedOutText)elementList.ElementAt(i);
-                    if (tempPrint.justification == Justification.center)
+                    TypedOutText segment = (TypedOutText)elementList.ElementAt(i);
+                    if (segment.justification == Justification.center)
                     {
                         justAdjust = font.MeasureString(displayedText[i]).X / 2;
                         pos = new Vector2(
-                            tempPrint.position.X - justAdjust,
-                            tempPrint.position.Y);
+                            segment.position.X - justAdjust,
+                            segment.position.Y);
                     }
-                    if (tempPrint.justification == Justification.left)
+                    if (segment.justification == Justification.left)
                     {
                         justAdjust = font.MeasureString(displayedText[i]).X;
                         pos = new Vector2(
-                            tempPrint.position.X, tempPrint.position.Y);
+                            segment.position.X, segment.position.Y);
                     }
-                    if (tempPrint.justification == Justification.right)
+                    if (segment.justification == Justification.right)
                     {
                         // Right justification makes the text end at position.X.
                         justAdjust = font.MeasureString(displayedText[i]).X;
                         pos = new Vector2(
-                            tempPrint.position.X - justAdjust,
-                            tempPrint.position.Y);
+                            segment.position.X - justAdjust,
+                            segment.position.Y);
                     }
                     spriteBatch.DrawString(font,
                         displayedText[i],
